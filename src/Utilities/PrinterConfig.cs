@@ -1,0 +1,67 @@
+using System;
+using System.Text.RegularExpressions;
+using Cyroza.Database;
+using System.Windows.Forms;
+
+namespace Cyroza.Middleware
+{
+	public class PrinterConfig
+	{
+		private string printerName_i;
+		private float leftMargin, rightMargin, upperMargin, lowerMargin;
+		public string printerName { get { return printerName_i; } set { printerName_i = value; } }
+		public float left { get { return leftMargin; } set { leftMargin = value; } }
+		public float right { get { return rightMargin; } set { rightMargin = value; } }
+		public float upper { get { return upperMargin; } set { upperMargin = value; } }
+		public float lower { get { return lowerMargin; } set { lowerMargin = value; } }
+		public PrinterConfig( string printerName, float left, float right, float upper, float lower )
+		{
+			printerName_i = printerName;
+			leftMargin = left;
+			rightMargin = right;
+			upperMargin = upper;
+			lowerMargin = lower;
+		}
+		public PrinterConfig( string printerName, string settings ) {
+			printerName_i = printerName;
+			string numPattern = "(-?[0-9]*\\.?[0-9]*)";
+			Match m1 = Regex.Match( settings, numPattern + "," + numPattern + "," + numPattern + "," + numPattern );
+			if( !m1.Success )
+				MessageBox.Show( "Error, invalid printer string: \n" + settings );
+			else {
+				leftMargin = (float)Double.Parse( m1.Groups[1].ToString() );
+				rightMargin = (float)Double.Parse( m1.Groups[2].ToString() );
+				upperMargin = (float)Double.Parse( m1.Groups[3].ToString() );
+				lowerMargin = (float)Double.Parse( m1.Groups[4].ToString() );
+			}
+		}
+
+		public void saveToDB() {
+			string[] d1 = { printerName_i };
+			LIST_SPECIAL_TAGS lst = (LIST_SPECIAL_TAGS)Utility.searchForUnique( "LIST_SPECIAL_TAGS", new string[] { "STAG_ID" }, d1, false );
+			if( lst == null )
+				lst = new LIST_SPECIAL_TAGS( printerName_i );
+			lst.IS_INACTIVE = Utility.serializeBoolean( false );
+			lst.NAME = leftMargin.ToString("F") + "," + rightMargin.ToString("F")
+				+ "," + upperMargin.ToString("F") + "," + lowerMargin.ToString("F");
+			Utility.DefaultBroker.Persist( lst );
+		}
+
+		public override string ToString() {
+			return printerName + "(" + Math.Round(left,1) + "," + Math.Round(right,1) + "," + Math.Round(upper,1) + "," + Math.Round(lower,1) + ")";
+		}
+
+		/// <summary>
+		/// This function disables a printer from saving margin information in the DB
+		/// </summary>
+		public void disable() {
+			string[] d1 = { printerName_i };
+			LIST_SPECIAL_TAGS lst = (LIST_SPECIAL_TAGS)Utility.searchForUnique( "LIST_SPECIAL_TAGS", new string[] { "STAG_ID" }, d1, true );
+			if( lst == null )
+				return;
+			lst.IS_INACTIVE = Utility.serializeBoolean( true );
+			Utility.DefaultBroker.Persist( lst );
+		}
+		
+	}
+}
