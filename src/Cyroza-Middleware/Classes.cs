@@ -418,7 +418,7 @@ namespace Cyroza.Middleware {
 		public void pullStudentsInformation() {
 			Database.STUDENTS_TAKE_CLASSES blankItem = new Database.STUDENTS_TAKE_CLASSES("");
 			students = new ArrayList();
-			String sql = "select * from STUDENTS_TAKE_CLASSES where CLASS_REF LIKE '" + escapeSql(generalInfo.CLASS_ID) + "' and IS_INACTIVE LIKE '" + Utility.serializeBoolean(false) + "' ORDER BY ROSTER_POSITION ASCENDING;";
+			String sql = "select * from STUDENTS_TAKE_CLASSES where CLASS_REF LIKE '" + escapeSql(generalInfo.CLASS_ID) + "' and IS_INACTIVE LIKE '" + Utility.serializeBoolean(false) + "' ORDER BY ROSTER_POSITION ASC;";
 			SqlStatement stmt = new SqlStatement(Utility.DefaultBroker, StatementType.Select, blankItem.SessionBroker.Provider.GetSqlFactory().GetCommand(), sql, typeof(Database.STUDENTS_TAKE_CLASSES));
 		
 			foreach (Database.STUDENTS_TAKE_CLASSES currItem in ObjectFactory.GetCollection(typeof(Database.STUDENTS_TAKE_CLASSES), stmt.Execute()))

@@ -83,6 +83,15 @@ namespace Cyroza.Forms
             //
             InitializeComponent();
         }
+
+        /// <summary>
+        /// The main entry point for the application.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            Application.Run(new MainMenu());
+        }
         #region cleanup_resources
         /// <summary>
         /// Clean up any resources being used.

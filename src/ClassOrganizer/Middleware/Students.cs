@@ -4,6 +4,7 @@ using System.Collections;
 using Cyroza.Database;
 using System.Windows.Forms;
 using Gentle.Framework;
+using StatementType = Gentle.Framework.StatementType;
 
 namespace Cyroza.Middleware
 {

@@ -159,8 +159,8 @@ namespace Cyroza.Storage {
 
                 SearcherCheckBox currCheck = (SearcherCheckBox)currRow.buttonsByText[currSearchable];
                 if (currCheck != null) {
-                    // if the button already exists, add to our list
-                    currCheck.MatchedClasses.Add(newClass);
+                    // if the button already exists, add to our list (an unclicked button looks its list up on its first click)
+                    if (currCheck.MatchedClasses.Count > 0) currCheck.MatchedClasses.Add(newClass);
 
                     // update matches if currently checked
                     if (currCheck.Checked) classBundle.incClass(newClass, i, ref matchedClasses_i);

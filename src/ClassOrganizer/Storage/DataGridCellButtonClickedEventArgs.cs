@@ -25,6 +25,8 @@ namespace Cyroza.Storage
             get { return _col; }  
         } 
     }
+
+    public delegate void DataGridCellButtonClickEventHandler(object sender, DataGridCellButtonClickEventArgs e);
     
     /// <summary> 
     /// A custom datagrid control for displaying a button in the 

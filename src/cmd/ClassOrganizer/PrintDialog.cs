@@ -74,6 +74,15 @@ namespace Cyroza.Forms
         /// Begin self-defined methods
         /// =========================================
 
+        // The expanded size is the designed one; the collapsed one ends below the Expand button
+        public PrintDialog()
+        {
+            InitializeComponent();
+            biggestSize = Size;
+            smallestSize = new Size(Width, Height - ClientSize.Height + btnExtraDetails.Bottom + 4);
+            Load += delegate { checkInstalledPrinters(); };
+        }
+
         // initAndShow()
         // Make certain things happen before showing dialog
         public void initAndShow(Classes currClass)

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-using SecureLayer;
+using Cyroza.SecureLayer;
 
 using Cyroza.Database;
 using Cyroza.Middleware;
@@ -9,7 +9,7 @@ using Cyroza.Storage;
 
 namespace Cyroza.Forms
 {
-	public class ManageUsers : Cyroza.CyroZaControl
+	public class ManageUsers : Cyroza.Forms.CyroZaControl
 	{
 		private System.Windows.Forms.Panel panel1;
 		private System.Windows.Forms.Button addUser;

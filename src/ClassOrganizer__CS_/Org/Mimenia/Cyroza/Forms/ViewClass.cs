@@ -13,7 +13,7 @@ namespace Cyroza.Forms {
 	/// <summary>
 	/// Form to view already-created classes.
 	/// </summary>
-	public partial class ViewClass : Cyroza.CyroZaControl {
+	public partial class ViewClass : Cyroza.Forms.CyroZaControl {
 
 		private System.Windows.Forms.ListView lvViewClasses;
 		private System.Windows.Forms.ImageList smallIcons;
