@@ -142,7 +142,11 @@ namespace Cyroza.Middleware
 				REQUIREMENTS cTest = WorkRecord.getRequirementFromFullyQualName( m.Groups[1].ToString(), currBadge );
 				if( cTest != null )
 					add.Add( cTest );
-				reqirementsNotMet.Remove( cTest );
+				foreach( REQUIREMENTS notMet in reqirementsNotMet )
+					if( cTest != null && notMet.REQUIREMENT_ID == cTest.REQUIREMENT_ID ) {
+						reqirementsNotMet.Remove( notMet );
+						break;
+					}
 				
 				m = m.NextMatch();
 			}
