@@ -53,6 +53,77 @@ namespace Cyroza.Tests
 			return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
 		}
 
+		public static COURSES NewCourse()
+		{
+			COURSES course = Classes.generateCOURSE();
+			course.NAME = Unique("Course");
+			Utility.DefaultBroker.Persist(course);
+			return course;
+		}
+
+		/// <summary>A badge for the course, with one leaf requirement a description, lettered 0, 1, ...</summary>
+		public static BADGES NewBadge(COURSES course, params string[] descriptions)
+		{
+			BADGES badge = Badges.generateBadge();
+			badge.NAME = Unique("Badge");
+			badge.COURSE_REF = course.COURSE_ID;
+			Utility.DefaultBroker.Persist(badge);
+			for (int i = 0; i < descriptions.Length; i++)
+			{
+				REQUIREMENTS req = Requirement.generateRequirement();
+				req.BADGE_REF = badge.BADGE_ID;
+				req.REQ_LETTER = i.ToString();
+				req.DESCRIPTION = descriptions[i];
+				req.CHILD_THRESHHOLD = 0;
+				Utility.DefaultBroker.Persist(req);
+			}
+			course.BADGE_REF = badge.BADGE_ID;
+			Utility.DefaultBroker.Persist(course);
+			return badge;
+		}
+
+		public static Staffman NewTeacher()
+		{
+			STAFFMEN info = Staffman.generateSTAFFMEN();
+			info.N_GIVEN = Unique("Teacher");
+			info.N_USERNAME = info.N_GIVEN.ToLower();
+			info.USER_ROLE = "Teacher";
+			Utility.DefaultBroker.Persist(info);
+			return new Staffman(info);
+		}
+
+		/// <summary>A class kept as Class Search's Add class keeps it.</summary>
+		public static Classes NewClass(COURSES course, Staffman teacher, int year, int week, string timeslot)
+		{
+			Classes added = new Classes(course);
+			Utility.DefaultBroker.Persist(added.setInstructor(teacher));
+			added.generalInfo.C_YEAR = year;
+			added.generalInfo.C_WEEK = week;
+			added.generalInfo.TIMESLOT = timeslot;
+			added.generalInfo.START_DAY = "0";
+			Utility.DefaultBroker.Persist(added.generalInfo);
+			return new Classes(added.generalInfo.CLASS_ID);
+		}
+
+		/// <summary>A student added to the class's roster and named there, as the class record view does.</summary>
+		public static Students AddStudent(Classes toClass, string given, string family)
+		{
+			toClass.pullCourseInformation();
+			StudentInClass added = new StudentInClass(toClass);
+			added.PersistAll();
+			StudentInClass.StudentRow row = added.getStudentRow();
+			row.name = given + " " + family;
+			return Students.searchByName(family, given);
+		}
+
+		public static string Letters()
+		{
+			string letters = "";
+			foreach (char c in Guid.NewGuid().ToString("N").Substring(0, 8))
+				letters += (char)('a' + Convert.ToInt32(c.ToString(), 16));
+			return letters;
+		}
+
 		/// <summary>The account schema.sql seeds.</summary>
 		public static Staffman Admin()
 		{

@@ -1,0 +1,133 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using Cyroza.Database;
+using Cyroza.Forms;
+using Cyroza.Middleware;
+using Cyroza.Storage;
+using Xunit;
+using static Cyroza.Tests.Helpers;
+
+namespace Cyroza.Tests
+{
+	public class ClassTests
+	{
+		private static void CheckRows(ButtonPressSearch search, string course, Staffman teacher, int year, int week, string timeslot)
+		{
+			search.checkOneItem(0, course);
+			search.checkOneItem(1, teacher.generalInfo.N_GIVEN);
+			search.checkOneItem(2, year.ToString());
+			search.checkOneItem(3, week.ToString());
+			search.checkOneItem(4, timeslot);
+		}
+
+		[Fact]
+		public void AddedClassIsWrittenAndListedOnceCheckedInEveryRow()
+		{
+			COURSES course = NewCourse();
+			Staffman teacher = NewTeacher();
+			int year = new Random().Next(3000, 9000);
+			Classes earlier = NewClass(course, teacher, year, 4, "9:00 AM");
+
+			ClassSearcher searcher = new ClassSearcher();
+			searcher.ShowControl(teacher);
+			Call(searcher, "addEditClass", true, null);
+			Get<ComboBox>(searcher, "cbNewCourse").SelectedItem = course.NAME;
+			Get<ComboBox>(searcher, "cbNewTimeslot").SelectedItem = "9:00 AM";
+			Get<TextBox>(searcher, "tbNewWeek").Text = "4";
+			Get<TextBox>(searcher, "tbNewYear").Text = year.ToString();
+			Call(searcher, "addAndSaveNewClass", null, EventArgs.Empty);
+
+			string added = (string)Scalar("select CLASS_REF from CLASS_TEACHER where TEACHER_REF = '" + teacher.generalInfo.STAFFMAN + "' and CLASS_REF <> '" + earlier.generalInfo.CLASS_ID + "'");
+			Assert.Equal(course.COURSE_ID, Scalar("select s.COURSE_ID from CLASS c join SYLLABUS s on s.SYLLABUS_ID = c.SYLLABUS_REF where c.CLASS_ID = '" + added + "' and c.C_YEAR = " + year + " and c.C_WEEK = 4 and c.TIMESLOT = '9:00 AM' and c.START_DAY = '0'"));
+			Assert.Equal(1, Scalar("select ROSTER_POSITION from STUDENTS_TAKE_CLASSES where CLASS_REF = '" + added + "'"));
+
+			// the course's button was there before the class was added: both classes must match it
+			ButtonPressSearch search = Get<ButtonPressSearch>(searcher, "bPressSearch");
+			CheckRows(search, course.NAME, teacher, year, 4, "9:00 AM");
+			Assert.True(search.MatchedClasses.ContainsKey(added));
+			Assert.True(search.MatchedClasses.ContainsKey(earlier.generalInfo.CLASS_ID));
+			Assert.Equal(2, Get<ListView>(searcher, "lvResults").Items.Count);
+
+			search.checkOneItem(3, "5");
+			Assert.Empty(search.MatchedClasses);
+		}
+
+		[Fact]
+		public void DeletedClassBecomesInactiveAndLeavesTheSearch()
+		{
+			COURSES course = NewCourse();
+			Staffman teacher = NewTeacher();
+			Classes doomed = NewClass(course, teacher, 2041, 2, "2:00 PM");
+
+			ClassSearcher searcher = new ClassSearcher();
+			searcher.ShowControl(teacher);
+			ButtonPressSearch search = Get<ButtonPressSearch>(searcher, "bPressSearch");
+			CheckRows(search, course.NAME, teacher, 2041, 2, "2:00 PM");
+			ListViewItem item = Get<ListView>(searcher, "lvResults").Items[0];
+			Call(searcher, "deleteFile", item);
+
+			Assert.Equal("T", Scalar("select IS_INACTIVE from CLASS where CLASS_ID = '" + doomed.generalInfo.CLASS_ID + "'"));
+			Assert.Equal("T", Scalar("select IS_INACTIVE from CLASS_TEACHER where CLASS_REF = '" + doomed.generalInfo.CLASS_ID + "'"));
+			Assert.Empty(search.MatchedClasses);
+			Assert.Empty(Classes.searchForCourse(course.NAME));
+		}
+
+		[Fact]
+		public void SyllabusKeepsEachDaysRequirementsAndCountsTheUncovered()
+		{
+			COURSES course = NewCourse();
+			BADGES badge = NewBadge(course, "Knots", "Lashings", "Fire");
+			Classes theClass = NewClass(course, NewTeacher(), 2041, 3, "9:00 AM");
+			theClass.pullCourseInformation();
+
+			ArrayList notCovered = WorkRecord.getBadgeRequirements(badge);
+			theClass.classSyllabus.setDailyRequirementsAndSave("0, 2", 1, badge, ref notCovered);
+			theClass.classSyllabus.setDailyRequirementsAndSave("", 2, badge, ref notCovered);
+
+			Assert.Single(notCovered);
+			Assert.Equal("Lashings", ((REQUIREMENTS)notCovered[0]).DESCRIPTION);
+			Assert.Equal(2L, Scalar("select count(*) from REQUIREMENT_LIST where C_DAY = 1 and SYLLABUS_REF = '" + theClass.generalInfo.SYLLABUS_REF + "'"));
+			Classes reopened = new Classes(theClass.generalInfo.CLASS_ID);
+			reopened.pullCourseInformation();
+			Assert.Equal("0, 2", reopened.classSyllabus.getDailyRequirementList(1));
+			Assert.Equal("", reopened.classSyllabus.getDailyRequirementList(2));
+		}
+
+		[Fact]
+		public void RosterEditsAreKeptAndWorkRemainingFollowsSyllabusAttendanceAndHomework()
+		{
+			COURSES course = NewCourse();
+			BADGES badge = NewBadge(course, "Knots", "Lashings", "Fire");
+			Classes theClass = NewClass(course, NewTeacher(), 2041, 3, "9:00 AM");
+			theClass.pullCourseInformation();
+			ArrayList notCovered = WorkRecord.getBadgeRequirements(badge);
+			theClass.classSyllabus.setDailyRequirementsAndSave("0", 1, badge, ref notCovered);
+			string family = Letters();
+			AddStudent(theClass, "Ann", family);
+
+			ViewClass view = new ViewClass();
+			view.init(new ArrayList(new object[] { theClass }), null);
+			StudentInClass.StudentRow row = (StudentInClass.StudentRow)Get<ArrayList>(view, "editableData")[0];
+			row.site = "Oak";
+			row.days = "1 3";
+			row.homework = "1";
+			Call(view, "addNewStudent", null, EventArgs.Empty);
+
+			view.init(new ArrayList(new object[] { new Classes(theClass.generalInfo.CLASS_ID) }), null);
+			ArrayList rows = Get<ArrayList>(view, "editableData");
+			Assert.Equal(2, rows.Count);
+			row = (StudentInClass.StudentRow)rows[0];
+			Assert.Equal("Ann " + family, row.name);
+			Assert.Equal("Oak", row.site);
+			Assert.Equal("1 3 ", row.days);
+			Assert.Equal("1", row.homework);
+			Assert.Equal("2", row.workremaining);
+			Assert.Equal(2, ((StudentInClass.StudentRow)rows[1]).rosterPosition);
+
+			row.homework = "1 2";
+			row = (StudentInClass.StudentRow)rows[0];
+			Assert.Equal("Pass", row.workremaining);
+		}
+	}
+}
