@@ -1,0 +1,67 @@
+using System;
+using System.Collections;
+using System.Drawing.Printing;
+using System.Windows.Forms;
+using Cyroza.Database;
+using Cyroza.Middleware;
+using Xunit;
+using static Cyroza.Tests.Helpers;
+
+namespace Cyroza.Tests
+{
+	public class PrintTests
+	{
+		[Fact]
+		public void PrinterInsetsAreKeptUntilThePrinterIsRemoved()
+		{
+			string printer = Unique("Printer");
+			new PrinterConfig(printer, 0.25f, 0.5f, 0.75f, 1f).saveToDB();
+
+			LIST_SPECIAL_TAGS kept = (LIST_SPECIAL_TAGS)Utility.searchForUnique("LIST_SPECIAL_TAGS", new string[] { "STAG_ID" }, new string[] { printer }, true);
+			PrinterConfig back = new PrinterConfig(kept.STAG_ID, kept.NAME);
+			Assert.Equal(printer + "(0.2,0.5,0.8,1)", back.ToString());
+
+			back.disable();
+			Assert.Null(Utility.searchForUnique("LIST_SPECIAL_TAGS", new string[] { "STAG_ID" }, new string[] { printer }, true));
+		}
+
+		[Fact]
+		public void RosterPageMarksAttendanceAndWhoPasses()
+		{
+			COURSES course = NewCourse();
+			NewBadge(course, "Knots", "Fire");
+			Classes theClass = NewClass(course, NewTeacher(), 2042, 5, "9:00 AM");
+			theClass.pullTeacherInformation();
+			string done = Letters(), halfway = Letters();
+			AddStudent(theClass, "Ann", done);
+			AddStudent(theClass, "Bob", halfway);
+			theClass.pullStudentsInformation();
+			foreach (Students s in theClass.students)
+			{
+				StudentInClass.StudentRow row = new StudentInClass(s, theClass).getStudentRow();
+				row.days = s.generalInfo.N_FAMILY == done ? "1 2" : "2";
+				row.homework = s.generalInfo.N_FAMILY == done ? "0 1" : "0";
+			}
+			new PrinterConfig(Unique("Printer"), 0.5f, 0.5f, 0.5f, 0.5f).saveToDB();
+
+			Forms.PrintDialog dialog = new Forms.PrintDialog();
+			dialog.Shown += delegate { dialog.Close(); };
+			dialog.initAndShow(theClass);
+			Assert.NotEmpty(Get<ComboBox>(dialog, "cbCurrPrinterConfig").Items);
+
+			PrintDocument page = Get<PrintDocument>(dialog, "pdRoster");
+			page.PrintController = new PreviewPrintController();
+			page.Print();
+
+			string[] names = Get<string[]>(dialog, "testNames");
+			bool[,] attendance = Get<bool[,]>(dialog, "attendance");
+			bool[] passed = Get<bool[]>(dialog, "studentsPassed");
+			int ann = Array.IndexOf(names, "Ann " + done), bob = Array.IndexOf(names, "Bob " + halfway);
+			Assert.True(attendance[ann, 0] && attendance[ann, 1] && !attendance[ann, 2]);
+			Assert.True(!attendance[bob, 0] && attendance[bob, 1]);
+			Assert.True(passed[ann]);
+			Assert.False(passed[bob]);
+			Assert.Equal(1, Get<int>(dialog, "numPass"));
+		}
+	}
+}
