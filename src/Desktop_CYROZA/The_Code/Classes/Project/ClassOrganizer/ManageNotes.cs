@@ -137,7 +137,7 @@ namespace Cyroza.Forms
             // 
             this.lb_attachment.Location = new System.Drawing.Point(224, 496);
             this.lb_attachment.Name = "lb_attachment";
-            this.lb_attachment.Size = new System.Drawing.Size(296, 17);
+            this.lb_attachment.Size = new System.Drawing.Size(296, 18);
             this.lb_attachment.TabIndex = 26;
             // 
             // button2
@@ -178,7 +178,7 @@ namespace Cyroza.Forms
             // 
             this.lb_class.Location = new System.Drawing.Point(112, 56);
             this.lb_class.Name = "lb_class";
-            this.lb_class.Size = new System.Drawing.Size(120, 17);
+            this.lb_class.Size = new System.Drawing.Size(120, 18);
             this.lb_class.TabIndex = 6;
             this.lb_class.SelectedIndexChanged += new System.EventHandler(this.lb_class_SelectedIndexChanged);
             // 
@@ -186,7 +186,7 @@ namespace Cyroza.Forms
             // 
             this.lb_stud.Location = new System.Drawing.Point(112, 24);
             this.lb_stud.Name = "lb_stud";
-            this.lb_stud.Size = new System.Drawing.Size(120, 17);
+            this.lb_stud.Size = new System.Drawing.Size(120, 18);
             this.lb_stud.TabIndex = 5;
             this.lb_stud.SelectedIndexChanged += new System.EventHandler(this.lb_stud_SelectedIndexChanged);
             // 
@@ -244,7 +244,7 @@ namespace Cyroza.Forms
             // 
             this.lb_att_stud_stud.Location = new System.Drawing.Point(104, 48);
             this.lb_att_stud_stud.Name = "lb_att_stud_stud";
-            this.lb_att_stud_stud.Size = new System.Drawing.Size(120, 17);
+            this.lb_att_stud_stud.Size = new System.Drawing.Size(120, 18);
             this.lb_att_stud_stud.TabIndex = 7;
             this.lb_att_stud_stud.SelectedIndexChanged += new System.EventHandler(this.lb_att_stud_stud_SelectedIndexChanged);
             // 
@@ -252,7 +252,7 @@ namespace Cyroza.Forms
             // 
             this.lb_att_stud_class.Location = new System.Drawing.Point(104, 16);
             this.lb_att_stud_class.Name = "lb_att_stud_class";
-            this.lb_att_stud_class.Size = new System.Drawing.Size(120, 17);
+            this.lb_att_stud_class.Size = new System.Drawing.Size(120, 18);
             this.lb_att_stud_class.TabIndex = 6;
             this.lb_att_stud_class.SelectedIndexChanged += new System.EventHandler(this.lb_att_stud_class_SelectedIndexChanged);
             // 
@@ -684,7 +684,7 @@ namespace Cyroza.Forms
                 return;
             NOTES passNote = (NOTES)UserNotes[lb_notes.SelectedIndex];
             frm_read_note = new ReadNote();
-            frm_read_note.Init(passNote.NOTE_ID, currUser.generalInfo.N_USERNAME);
+            frm_read_note.Init(passNote.NOTE_ID, currUser.generalInfo.N_GIVEN);
             frm_read_note.Show();
         } 
     }
