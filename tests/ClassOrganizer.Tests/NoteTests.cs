@@ -1,0 +1,92 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using Cyroza.Database;
+using Cyroza.Forms;
+using Cyroza.Middleware;
+using Xunit;
+using static Cyroza.Tests.Helpers;
+
+namespace Cyroza.Tests
+{
+	public class NoteTests
+	{
+		private static void Send(ManageNotes notes, Staffman to, string message)
+		{
+			Get<TextBox>(notes, "tb_to").Text = to.generalInfo.N_USERNAME;
+			Get<TextBox>(notes, "tb_message").Text = message;
+			Call(notes, "button2_Click", null, EventArgs.Empty);
+		}
+
+		/// <summary>The reader gets their notes, reads the only one and accepts its attachment.</summary>
+		private static ReadNote ReadAndAccept(Staffman reader)
+		{
+			ManageNotes notes = new ManageNotes();
+			notes.ShowControl(reader);
+			Call(notes, "b_getnotes_Click", null, EventArgs.Empty);
+			ListBox list = Get<ListBox>(notes, "lb_notes");
+			Assert.Equal(1, list.Items.Count);
+			list.SelectedIndex = 0;
+			Call(notes, "b_read_note_Click", null, EventArgs.Empty);
+			ReadNote read = Get<ReadNote>(notes, "frm_read_note");
+			Get<RadioButton>(read, "rb_accept").Checked = true;
+			Call(read, "b_ok_Click", null, EventArgs.Empty);
+			return read;
+		}
+
+		[Fact]
+		public void AcceptedStudentMovesIntoTheReadersClassOfTheCourse()
+		{
+			COURSES course = NewCourse();
+			Staffman sender = NewTeacher(), reader = NewTeacher();
+			Classes from = NewClass(course, sender, 2044, 1, "9:00 AM");
+			Classes to = NewClass(course, reader, 2044, 1, "10:00 AM");
+			string family = Letters();
+			Students student = AddStudent(from, "Dee", family);
+
+			ManageNotes notes = new ManageNotes();
+			notes.ShowControl(sender);
+			Call(notes, "panel1_Paint", null, null);
+			Get<ListBox>(notes, "lb_att_stud_class").SelectedItem = course.NAME;
+			Get<ListBox>(notes, "lb_att_stud_stud").SelectedIndex = 0;
+			Call(notes, "b_att_stud_Click", null, EventArgs.Empty);
+			Send(notes, reader, "Dee joins you");
+
+			string stc = Classes.getSTCRecord(student, from).STC_ID;
+			Assert.Equal("S", Scalar("select a.ATTACH_WHAT from NOTES n join NOTE_ATTACHMENTS a on a.NOTE_REF = n.NOTE_ID where n.RECIEVER_REF = '" + reader.generalInfo.STAFFMAN + "' and a.STC_REF = '" + stc + "'"));
+
+			ReadNote read = ReadAndAccept(reader);
+			Assert.Equal(sender.generalInfo.N_GIVEN + " ", Get<Label>(read, "lbl_from").Text);
+			Assert.Equal("Dee joins you", Get<TextBox>(read, "tb_message").Text);
+			Assert.Equal("Dee " + family, Get<ListBox>(read, "lb_attach").Items[0]);
+			Assert.Equal(to.generalInfo.CLASS_ID, Scalar("select CLASS_REF from STUDENTS_TAKE_CLASSES where STC_ID = '" + stc + "'"));
+			Assert.Equal("0", Scalar("select NEW from NOTES where RECIEVER_REF = '" + reader.generalInfo.STAFFMAN + "'"));
+		}
+
+		[Fact]
+		public void AcceptedRequirementIsRecordedAsTheStudentsWork()
+		{
+			COURSES course = NewCourse();
+			string knots = Unique("Knots");
+			NewBadge(course, knots, Unique("Fire"));
+			Staffman sender = NewTeacher(), reader = NewTeacher();
+			Classes theClass = NewClass(course, sender, 2044, 2, "9:00 AM");
+			Students student = AddStudent(theClass, "Eve", Letters());
+
+			ManageNotes notes = new ManageNotes();
+			notes.ShowControl(sender);
+			Call(notes, "panel2_Paint", null, null);
+			Get<ListBox>(notes, "lb_stud").SelectedIndex = Get<ArrayList>(notes, "StudentRefs").IndexOf(student.generalInfo.STUDENT_ID);
+			Get<ListBox>(notes, "lb_class").SelectedItem = course.NAME;
+			TreeView tree = Get<TreeView>(notes, "tree_reqs");
+			Assert.Equal(2, tree.Nodes.Count);
+			tree.SelectedNode = tree.Nodes[0];
+			Call(notes, "button1_Click", null, EventArgs.Empty);
+			Send(notes, reader, "Eve tied her knots");
+
+			ReadAndAccept(reader);
+			string stc = Classes.getSTCRecord(student, theClass).STC_ID;
+			Assert.Equal(knots, Scalar("select r.DESCRIPTION from STUDENT_WORK w join REQUIREMENTS r on r.REQUIREMENT_ID = w.REQUIREMENT_REF where w.STC_REF = '" + stc + "' and w.IS_INACTIVE = 'F'"));
+		}
+	}
+}

@@ -1,0 +1,61 @@
+using System.Windows.Forms;
+using Cyroza.Database;
+using Cyroza.Forms;
+using Cyroza.Middleware;
+using Xunit;
+using static Cyroza.Tests.Helpers;
+
+namespace Cyroza.Tests
+{
+	public class UserTests
+	{
+		/// <summary>Manage Users on a shown form, as MainMenu keeps it, after a login.</summary>
+		private static ManageUsers Shown()
+		{
+			ManageUsers users = new ManageUsers();
+			Form host = new Form();
+			host.Controls.Add(users);
+			host.Show();
+			users.nLogin = true;
+			users.ShowControl(Admin());
+			return users;
+		}
+
+		[Fact]
+		public void NewUserWithAPasswordCanLogIn()
+		{
+			string name = Unique("user");
+			ManageUsers users = Shown();
+			Assert.False((bool)Call(users, "isNewUserName", "admin"));
+			Assert.True((bool)Call(users, "isNewUserName", name));
+
+			STAFFMEN added = Staffman.generateSTAFFMEN();
+			added.N_USERNAME = name;
+			added.LOGIN_PASSWORD = Utility.hashPass(added.STAFFMAN, name, "campfire");
+			added.N_GIVEN = "Fay";
+			added.N_NICKNAME = "Fay";
+			added.USER_ROLE = "Teacher";
+			Utility.DefaultBroker.Persist(added);
+
+			using (Forms.MainMenu menu = new Forms.MainMenu())
+			{
+				Get<TextBox>(menu, "tbLoginUsername").Text = name;
+				Get<TextBox>(menu, "tbLoginUserpass").Text = "campfire";
+				Assert.Equal(added.STAFFMAN, ((Staffman)Call(menu, "validateLogin")).generalInfo.STAFFMAN);
+			}
+		}
+
+		[Fact]
+		public void TeacherOfAnActiveClassCannotBeMadeInactive()
+		{
+			Staffman teacher = NewTeacher();
+			Classes taught = NewClass(NewCourse(), teacher, 2045, 1, "9:00 AM");
+			ManageUsers users = Shown();
+			Assert.Equal(1, Call(users, "numClassesTaught", teacher.generalInfo.STAFFMAN));
+
+			taught.pullTeacherInformation();
+			taught.deleteThisClass();
+			Assert.Equal(0, Call(users, "numClassesTaught", teacher.generalInfo.STAFFMAN));
+		}
+	}
+}
