@@ -33,7 +33,7 @@ namespace Cyroza.Tests
 		[Fact]
 		public void ChangingTheCurrentWeekStoresGlobalsAndLogsIt()
 		{
-			int week = new System.Random().Next(100, 100000);
+			int week = new System.Random().Next(100, 100000), oldWeek = Utility.currentWeek, oldYear = Utility.currentYear;
 			Utility.currentYear = 2031;
 			Utility.currentWeek = week;
 			LogGenerator.logCurrentWeekChanged(Admin(), week);
@@ -43,6 +43,8 @@ namespace Cyroza.Tests
 			Assert.Equal(1L, Scalar("select count(*) from GLOBALS"));
 			Assert.Equal("update GLOBALS set CURR_WEEK=" + week + " where GLOBALS_ID like '" + Utility.magicGUID + "'",
 				Scalar("select SQL_STMT from LOGGER where LOG_TEXT = 'User \"admin\" set current week to " + week + "'"));
+			Utility.currentWeek = oldWeek;
+			Utility.currentYear = oldYear;
 		}
 
 		[Fact]

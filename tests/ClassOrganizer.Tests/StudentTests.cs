@@ -39,6 +39,33 @@ namespace Cyroza.Tests
 		}
 
 		[Fact]
+		public void AdvancedSearchKeepsOnlyStudentsOfTheMatchedClasses()
+		{
+			COURSES course = NewCourse();
+			Staffman teacher = NewTeacher();
+			Classes matched = NewClass(course, teacher, 2043, 7, "4:00 PM");
+			Classes other = NewClass(course, teacher, 2043, 8, "4:00 PM");
+			string family = Letters();
+			AddStudent(matched, "In", family);
+			AddStudent(other, "Out", family);
+
+			StudentSearcher searcher = new StudentSearcher();
+			searcher.ShowControl(teacher);
+			Get<TextBox>(searcher, "searchName").Text = family;
+			Get<CheckBox>(searcher, "cbAdvanced").Checked = true;
+			Cyroza.Storage.ButtonPressSearch search = Get<Cyroza.Storage.ButtonPressSearch>(searcher, "bPressSearch");
+			search.checkOneItem(0, course.NAME);
+			search.checkOneItem(1, teacher.generalInfo.N_GIVEN);
+			search.checkOneItem(2, "2043");
+			search.checkOneItem(3, "7");
+			search.checkOneItem(4, "4:00 PM");
+
+			ListBox.ObjectCollection shown = Get<ListBox>(searcher, "studentList").Items;
+			Assert.Equal(1, shown.Count);
+			Assert.Equal("In " + family, shown[0]);
+		}
+
+		[Fact]
 		public void StudentViewShowsTheClassesTheStudentTakes()
 		{
 			COURSES course = NewCourse();
