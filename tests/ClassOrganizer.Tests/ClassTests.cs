@@ -73,17 +73,24 @@ namespace Cyroza.Tests
 			Assert.Empty(Classes.searchForCourse(course.NAME));
 		}
 
-		[Fact]
-		public void SyllabusKeepsEachDaysRequirementsAndCountsTheUncovered()
+		/// <summary>A class whose badge asks for requirements 0, 1 and 2, with day 1 of its syllabus saved; returns those not covered.</summary>
+		private static ArrayList ClassWithSyllabus(string day1, out Classes theClass)
 		{
 			COURSES course = NewCourse();
 			BADGES badge = NewBadge(course, "Knots", "Lashings", "Fire");
-			Classes theClass = NewClass(course, NewTeacher(), 2041, 3, "9:00 AM");
+			theClass = NewClass(course, NewTeacher(), 2041, 3, "9:00 AM");
 			theClass.pullCourseInformation();
-
 			ArrayList notCovered = WorkRecord.getBadgeRequirements(badge);
-			theClass.classSyllabus.setDailyRequirementsAndSave("0, 2", 1, badge, ref notCovered);
-			theClass.classSyllabus.setDailyRequirementsAndSave("", 2, badge, ref notCovered);
+			theClass.classSyllabus.setDailyRequirementsAndSave(day1, 1, badge, ref notCovered);
+			return notCovered;
+		}
+
+		[Fact]
+		public void SyllabusKeepsEachDaysRequirementsAndCountsTheUncovered()
+		{
+			Classes theClass;
+			ArrayList notCovered = ClassWithSyllabus("0, 2", out theClass);
+			theClass.classSyllabus.setDailyRequirementsAndSave("", 2, theClass.currBadge, ref notCovered);
 
 			Assert.Single(notCovered);
 			Assert.Equal("Lashings", ((REQUIREMENTS)notCovered[0]).DESCRIPTION);
@@ -97,12 +104,8 @@ namespace Cyroza.Tests
 		[Fact]
 		public void RosterEditsAreKeptAndWorkRemainingFollowsSyllabusAttendanceAndHomework()
 		{
-			COURSES course = NewCourse();
-			BADGES badge = NewBadge(course, "Knots", "Lashings", "Fire");
-			Classes theClass = NewClass(course, NewTeacher(), 2041, 3, "9:00 AM");
-			theClass.pullCourseInformation();
-			ArrayList notCovered = WorkRecord.getBadgeRequirements(badge);
-			theClass.classSyllabus.setDailyRequirementsAndSave("0", 1, badge, ref notCovered);
+			Classes theClass;
+			ClassWithSyllabus("0", out theClass);
 			string family = Letters();
 			AddStudent(theClass, "Ann", family);
 

@@ -25,7 +25,7 @@ namespace Cyroza.Tests
 			notes.ShowControl(reader);
 			Call(notes, "b_getnotes_Click", null, EventArgs.Empty);
 			ListBox list = Get<ListBox>(notes, "lb_notes");
-			Assert.Equal(1, list.Items.Count);
+			Assert.Single(list.Items);
 			list.SelectedIndex = 0;
 			Call(notes, "b_read_note_Click", null, EventArgs.Empty);
 			ReadNote read = Get<ReadNote>(notes, "frm_read_note");

@@ -61,7 +61,7 @@ namespace Cyroza.Tests
 			search.checkOneItem(4, "4:00 PM");
 
 			ListBox.ObjectCollection shown = Get<ListBox>(searcher, "studentList").Items;
-			Assert.Equal(1, shown.Count);
+			Assert.Single(shown);
 			Assert.Equal("In " + family, shown[0]);
 		}
 
@@ -81,7 +81,7 @@ namespace Cyroza.Tests
 			foreach (Control c in view.Controls)
 				if (c is ListView)
 					classes = (ListView)c;
-			Assert.Equal(1, classes.Items.Count);
+			Assert.Single(classes.Items);
 			string[] shown = new string[4];
 			for (int i = 0; i < 4; i++)
 				shown[i] = classes.Items[0].SubItems[i].Text;
