@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using System.Windows.Forms;
 using Cyroza.Database;
 using Cyroza.Forms;
@@ -71,6 +72,15 @@ namespace Cyroza.Tests
 			Assert.Equal("T", Scalar("select IS_INACTIVE from CLASS_TEACHER where CLASS_REF = '" + doomed.generalInfo.CLASS_ID + "'"));
 			Assert.Empty(search.MatchedClasses);
 			Assert.Empty(Classes.searchForCourse(course.NAME));
+
+			// unchecking the deleted class's buttons, then adding a class under its emptied course button
+			search.removeAllChecks();
+			Classes again = NewClass(course, teacher, 2041, 2, "2:00 PM");
+			search.AddClass(again);
+			Panel courseRow = Get<Panel>(Get<ArrayList>(search, "rows")[0], "buttonsPanel");
+			Assert.Contains(courseRow.Controls.Cast<Control>(), c => c.Text == course.NAME);
+			CheckRows(search, course.NAME, teacher, 2041, 2, "2:00 PM");
+			Assert.True(search.MatchedClasses.ContainsKey(again.generalInfo.CLASS_ID));
 		}
 
 		/// <summary>A class whose badge asks for requirements 0, 1 and 2, with day 1 of its syllabus saved; returns those not covered.</summary>

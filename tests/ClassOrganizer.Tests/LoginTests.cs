@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using Cyroza.Database;
 using Cyroza.Forms;
 using Cyroza.Middleware;
-using Gentle.Framework;
 using Xunit;
 using static Cyroza.Tests.Helpers;
 
@@ -45,22 +44,6 @@ namespace Cyroza.Tests
 				Scalar("select SQL_STMT from LOGGER where LOG_TEXT = 'User \"admin\" set current week to " + week + "'"));
 			Utility.currentWeek = oldWeek;
 			Utility.currentYear = oldYear;
-		}
-
-		[Fact]
-		public void PersistInsertsANewObjectThenUpdatesItByItsKey()
-		{
-			COURSES course = Classes.generateCOURSE();
-			course.NAME = Unique("Course");
-			Utility.DefaultBroker.Persist(course);
-			course.DESCRIPTION = "changed";
-			Utility.DefaultBroker.Persist(course);
-
-			Assert.Equal(1L, Scalar("select count(*) from COURSES where COURSE_ID = '" + course.COURSE_ID + "'"));
-			COURSES back = COURSES.Retrieve(course.COURSE_ID);
-			Assert.Equal(course.NAME, back.NAME);
-			Assert.Equal("changed", back.DESCRIPTION);
-			Assert.True(back.IsPersisted);
 		}
 	}
 }

@@ -188,12 +188,14 @@ namespace Cyroza.Storage {
                 SearcherCheckBox currCheck = ((SearcherCheckBox)currRow.buttonsByText[currSearchable]);
 
                 // remove the class from our list
-                currCheck.MatchedClasses.Remove(delClass);
+                for (int j = currCheck.MatchedClasses.Count - 1; j >= 0; j--)
+                    if (((Classes)currCheck.MatchedClasses[j]).generalInfo.CLASS_ID == delClass.generalInfo.CLASS_ID) currCheck.MatchedClasses.RemoveAt(j);
 
                 // if after this deletion, there are no matches left, remove button
                 if (currCheck.MatchedClasses.Count == 0) {
                     int indexOfChk = currRow.buttonsPanel.Controls.IndexOf(currCheck);
                     currRow.buttonsPanel.Controls.Remove(currCheck);
+                    currRow.buttonsByText.Remove(currSearchable);
                     currRow.btnNextX = currCheck.Location.X;
 
                     // go through each control, shift left 'deleted width' pixels
