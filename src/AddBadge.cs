@@ -30,7 +30,15 @@ namespace Cyroza.Forms
 		private Button b_submit;
 
 		public void addNewBadge()
-		{}
+		{
+			this.tree_reqs.Nodes.Clear();
+			this.tb_badge_name.Text = "";
+			this.tb_date.Text = "";
+			this.lb_course.SelectedIndex = -1;
+			this.tb_badge_name.Enabled = true;
+			this.b_submit.Enabled = true;
+			AddBadge_Load(this, EventArgs.Empty);
+		}
 
 		/// <summary> 
 		/// Required designer variable.
@@ -41,6 +49,13 @@ namespace Cyroza.Forms
 		{
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
+			refresh_courses();
+		}
+
+		public override void ShowControl(Staffman currUser)
+		{
+			base.ShowControl(currUser);
+			lb_course.Items.Clear();
 			refresh_courses();
 		}
 		private void refresh_courses()
@@ -227,6 +242,8 @@ namespace Cyroza.Forms
 				requirement.BADGE_REF = badge_ref;
 				requirement.DESCRIPTION = n.Nodes[i].Text;
 				requirement.REQ_LETTER = i.ToString();
+				if (n.Nodes[i].Nodes.Count == 0)
+					requirement.CHILD_THRESHHOLD = 0;
 				Utility.DefaultBroker.Persist(requirement);
 				if (n.Nodes[i].Nodes.Count > 0)
 					store_reqs(n.Nodes[i], requirement.REQUIREMENT_ID, badge_ref);

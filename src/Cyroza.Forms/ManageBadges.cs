@@ -250,10 +250,9 @@ namespace Cyroza.Forms
 			if (lb_class_list.SelectedIndex < 0)
 				return;
 
-			Classes tempClasses = new Classes(Classes.getCOURSESObject(Classes.getCourseRefByName(lb_class_list.Items[lb_class_list.SelectedIndex].ToString())));
-			tempClasses.pullCourseInformation();
+			Cyroza.Database.COURSES course = Classes.getCOURSESObject(Classes.getCourseRefByName(lb_class_list.Items[lb_class_list.SelectedIndex].ToString()));
 			
-			refresh_badge_list(tempClasses.courseInfo.COURSE_ID, tempClasses.courseInfo.BADGE_REF);
+			refresh_badge_list(course.COURSE_ID, course.BADGE_REF);
 		}
 
 		private void b_add_class_Click(object sender, System.EventArgs e)
