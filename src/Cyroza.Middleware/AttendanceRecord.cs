@@ -122,6 +122,7 @@ namespace Cyroza.Middleware {
 					att.A_DAY = returnFoundDay(retVal, att).A_DAY;
 					att.SPECIAL_TAG = returnFoundDay(retVal, att).SPECIAL_TAG;
 					Utility.DefaultBroker.Persist(att);
+					retVal[retVal.IndexOf(returnFoundDay(retVal, att))] = att;
 				}
 			return retVal;
 		}

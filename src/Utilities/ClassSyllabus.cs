@@ -189,6 +189,7 @@ namespace Cyroza.Middleware
 				
 				REQUIREMENTS newReq2 = (REQUIREMENTS)reuse[0];
 				reuse.RemoveAt( 0 );
+				hash.Remove( getKey );
 				
 				oldReq.REQUIREMENT_REF = newReq2.REQUIREMENT_ID;
 				oldReq.SYLLABUS_REF = generalInfo.SYLLABUS_ID;

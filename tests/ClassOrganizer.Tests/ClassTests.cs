@@ -109,6 +109,11 @@ namespace Cyroza.Tests
 			reopened.pullCourseInformation();
 			Assert.Equal("0, 2", reopened.classSyllabus.getDailyRequirementList(1));
 			Assert.Equal("", reopened.classSyllabus.getDailyRequirementList(2));
+
+			// changed again, the day keeps exactly its new requirements
+			ArrayList shown = Answering(delegate { reopened.classSyllabus.setDailyRequirementsAndSave("0, 1", 1, reopened.currBadge, ref notCovered); });
+			Assert.Equal(new object[] { "Changed 2 to: 1" }, shown.ToArray());
+			Assert.Equal("0,1", Scalar("select group_concat(r.REQ_LETTER order by r.REQ_LETTER) from REQUIREMENT_LIST l join REQUIREMENTS r on r.REQUIREMENT_ID = l.REQUIREMENT_REF where l.C_DAY = 1 and l.IS_INACTIVE = 'F' and l.SYLLABUS_REF = '" + theClass.generalInfo.SYLLABUS_REF + "'"));
 		}
 
 		[Fact]
@@ -141,6 +146,14 @@ namespace Cyroza.Tests
 			row.homework = "1 2";
 			row = (StudentInClass.StudentRow)rows[0];
 			Assert.Equal("Pass", row.workremaining);
+
+			// a third edit of days and homework leaves exactly its values active
+			row.days = "1 2 3";
+			row.days = "1";
+			row.homework = "2";
+			string stcs = "STC_REF in (select STC_ID from STUDENTS_TAKE_CLASSES where CLASS_REF = '" + theClass.generalInfo.CLASS_ID + "')";
+			Assert.Equal("1", Scalar("select group_concat(A_DAY) from STUDENT_ATTENDANCE where IS_INACTIVE = 'F' and " + stcs));
+			Assert.Equal("2", Scalar("select group_concat(r.REQ_LETTER) from STUDENT_WORK w join REQUIREMENTS r on r.REQUIREMENT_ID = w.REQUIREMENT_REF where w.IS_INACTIVE = 'F' and w." + stcs));
 		}
 	}
 }

@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.Configuration;
 using System.Reflection;
+using System.Windows.Forms;
 using Cyroza.Database;
 using Cyroza.Middleware;
 using MySqlConnector;
@@ -46,6 +48,29 @@ namespace Cyroza.Tests
 					return (T)f.GetValue(target);
 			}
 			throw new MissingFieldException(field);
+		}
+
+		/// <summary>Runs a step, pressing OK on each message box it shows as a person would; returns their texts.</summary>
+		public static ArrayList Answering(Action step)
+		{
+			ArrayList texts = new ArrayList();
+			using (Timer timer = new Timer())
+			{
+				timer.Interval = 50;
+				timer.Tick += delegate
+				{
+					foreach (Form box in Application.OpenForms)
+						if (box.GetType().Name == "MessageBoxForm")
+						{
+							texts.Add(Get<string>(box, "msgbox_text"));
+							box.Close();
+							return;
+						}
+				};
+				timer.Start();
+				step();
+			}
+			return texts;
 		}
 
 		public static string Unique(string prefix)

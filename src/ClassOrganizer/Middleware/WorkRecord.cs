@@ -402,6 +402,7 @@ namespace Cyroza.Middleware {
                     w.IS_INACTIVE = Utility.serializeBoolean(true);
                     Utility.DefaultBroker.Persist(w);
                 }
+                else retVal[theKey] = w;
             }
             return retVal;
         }

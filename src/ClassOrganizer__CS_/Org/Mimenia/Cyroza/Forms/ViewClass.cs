@@ -392,7 +392,7 @@ namespace Cyroza.Forms {
 		}
 
 		private void bindStudentsToDataGrid() {
-			editableData.Clear();
+			editableData = new ArrayList();
 			if (!currClass.pulledStudentsInfo) {
 				currClass.pullStudentsInformation();
 			}
