@@ -71,7 +71,7 @@ namespace Cyroza.Tests
 			NewBadge(course, knots, Unique("Fire"));
 			Staffman sender = NewTeacher(), reader = NewTeacher();
 			Classes theClass = NewClass(course, sender, 2044, 2, "9:00 AM");
-			Students student = AddStudent(theClass, "Eve", Letters());
+			Students student = AddStudent(theClass, "Eve", Letters()), other = AddStudent(theClass, "Fay", Letters());
 
 			ManageNotes notes = new ManageNotes();
 			notes.ShowControl(sender);
@@ -83,6 +83,13 @@ namespace Cyroza.Tests
 			tree.SelectedNode = tree.Nodes[0];
 			Call(notes, "button1_Click", null, EventArgs.Empty);
 			Send(notes, reader, "Eve tied her knots");
+
+			// another student empties the requirement tree; the next note is a note of its own
+			Get<ListBox>(notes, "lb_stud").SelectedIndex = Get<ArrayList>(notes, "StudentRefs").IndexOf(other.generalInfo.STUDENT_ID);
+			Assert.Empty(tree.Nodes);
+			Send(notes, sender, "Fay next");
+			Assert.Equal(2L, Scalar("select count(*) from NOTES where SENDER_REF = '" + sender.generalInfo.STAFFMAN + "'"));
+			Assert.Equal(1L, Scalar("select count(*) from NOTES n join NOTE_ATTACHMENTS a on a.NOTE_REF = n.NOTE_ID where n.SENDER_REF = '" + sender.generalInfo.STAFFMAN + "'"));
 
 			ReadAndAccept(reader);
 			string stc = Classes.getSTCRecord(student, theClass).STC_ID;

@@ -539,6 +539,9 @@ namespace Cyroza.Forms
             Cyroza.Middleware.Utility.DefaultBroker.Persist(note);
             if (note_attachment != null)
                 Cyroza.Middleware.Utility.DefaultBroker.Persist(note_attachment);
+            note = Notes.generateNote(currUser.generalInfo.STAFFMAN);
+            note_attachment = null;
+            lb_attachment.Items.Clear();
         }
 
         private void rb_att_student_CheckedChanged(object sender, System.EventArgs e)
@@ -556,6 +559,7 @@ namespace Cyroza.Forms
         private void lb_stud_SelectedIndexChanged(object sender, System.EventArgs e)
         {
             button1.Enabled = false;
+            tree_reqs.Nodes.Clear();
             System.Collections.ArrayList course_refs = Students.getAllCourses(StudentRefs[lb_stud.SelectedIndex].ToString());
             this.CourseRefs = new System.Collections.ArrayList();
             lb_class.Items.Clear();
