@@ -742,6 +742,7 @@ namespace Cyroza.Forms
 					(int)Math.Ceiling(currPrinter.right * 100f),
 					(int)Math.Ceiling(currPrinter.upper * 100f),
 					(int)Math.Ceiling(currPrinter.lower * 100f));
+            pdRoster.PrintController = new StandardPrintController();
 
             if (print)
             {
