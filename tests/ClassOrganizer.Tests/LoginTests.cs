@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Cyroza.Database;
 using Cyroza.Forms;
 using Cyroza.Middleware;
 using Xunit;
