@@ -91,6 +91,12 @@ namespace Cyroza.Tests
 			Assert.Equal(2L, Scalar("select count(*) from NOTES where SENDER_REF = '" + sender.generalInfo.STAFFMAN + "'"));
 			Assert.Equal(1L, Scalar("select count(*) from NOTES n join NOTE_ATTACHMENTS a on a.NOTE_REF = n.NOTE_ID where n.SENDER_REF = '" + sender.generalInfo.STAFFMAN + "'"));
 
+			// logging out empties the tree too, so the next user finds no stale requirement to attach
+			Get<ListBox>(notes, "lb_class").SelectedItem = course.NAME;
+			Assert.NotEmpty(tree.Nodes);
+			notes.ClearContents();
+			Assert.Empty(tree.Nodes);
+
 			ReadAndAccept(reader);
 			string stc = Classes.getSTCRecord(student, theClass).STC_ID;
 			Assert.Equal(knots, Scalar("select r.DESCRIPTION from STUDENT_WORK w join REQUIREMENTS r on r.REQUIREMENT_ID = w.REQUIREMENT_REF where w.STC_REF = '" + stc + "' and w.IS_INACTIVE = 'F'"));

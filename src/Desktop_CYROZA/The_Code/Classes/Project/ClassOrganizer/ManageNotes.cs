@@ -57,6 +57,7 @@ namespace Cyroza.Forms
 
         public override void ClearContents()
         {
+            tree_reqs.Nodes.Clear();
         }
 
 		private System.Windows.Forms.Label label4;
