@@ -81,6 +81,17 @@ namespace Cyroza.Tests
 			Assert.Contains(courseRow.Controls.Cast<Control>(), c => c.Text == course.NAME);
 			CheckRows(search, course.NAME, teacher, 2041, 2, "2:00 PM");
 			Assert.True(search.MatchedClasses.ContainsKey(again.generalInfo.CLASS_ID));
+
+			// a week button never clicked stays while another class still has that week
+			int week = new Random().Next(100, 100000);
+			Classes first = NewClass(course, teacher, 2041, week, "2:00 PM");
+			Classes second = NewClass(course, teacher, 2041, week, "2:00 PM");
+			search.AddClass(first);
+			search.AddClass(second);
+			first.deleteThisClass();
+			search.RemClass(first);
+			search.checkOneItem(3, week.ToString());
+			Assert.True(search.MatchedClasses.ContainsKey(second.generalInfo.CLASS_ID));
 		}
 
 		/// <summary>A class whose badge asks for requirements 0, 1 and 2, with day 1 of its syllabus saved; returns those not covered.</summary>
@@ -131,6 +142,12 @@ namespace Cyroza.Tests
 			row.days = "1 3";
 			row.homework = "1";
 			Call(view, "addNewStudent", null, EventArgs.Empty);
+			StudentInClass.StudentRow added = (StudentInClass.StudentRow)Get<ArrayList>(view, "editableData")[1];
+			added.name = "Bob " + family;
+
+			// bound again from the same class, the added student is there with the name typed for him
+			view.init(new ArrayList(new object[] { theClass }), null);
+			Assert.Equal("Bob " + family, ((StudentInClass.StudentRow)Get<ArrayList>(view, "editableData")[1]).name);
 
 			view.init(new ArrayList(new object[] { new Classes(theClass.generalInfo.CLASS_ID) }), null);
 			ArrayList rows = Get<ArrayList>(view, "editableData");

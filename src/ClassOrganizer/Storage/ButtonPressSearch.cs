@@ -187,6 +187,9 @@ namespace Cyroza.Storage {
 
                 SearcherCheckBox currCheck = ((SearcherCheckBox)currRow.buttonsByText[currSearchable]);
 
+                // an unclicked button looks its classes up first, so that an empty list means no class is left
+                if (currCheck.MatchedClasses.Count == 0) currCheck.MatchedClasses = currRow.getSearchClasses(currSearchable);
+
                 // remove the class from our list
                 for (int j = currCheck.MatchedClasses.Count - 1; j >= 0; j--)
                     if (((Classes)currCheck.MatchedClasses[j]).generalInfo.CLASS_ID == delClass.generalInfo.CLASS_ID) currCheck.MatchedClasses.RemoveAt(j);

@@ -510,8 +510,10 @@ namespace Cyroza.Forms {
 		private void addNewStudent(object sender, System.EventArgs e) {
 			StudentInClass newStudentInClass = new StudentInClass(currClass);
 			newStudentInClass.PersistAll();
+			Students newStudent = new Students(newStudentInClass.sTakeClass);
+			currClass.students.Add(newStudent);
 
-			StudentInClass.StudentRow sr = newStudentInClass.getStudentRow();
+			StudentInClass.StudentRow sr = new StudentInClass(newStudent, currClass).getStudentRow();
 			sr.mutableRosterPosition = editableData.Count + 1;
 			editableData.Add(sr);
 			dgClass.DataSource = null;
