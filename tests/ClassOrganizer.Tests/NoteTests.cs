@@ -91,11 +91,22 @@ namespace Cyroza.Tests
 			Assert.Equal(2L, Scalar("select count(*) from NOTES where SENDER_REF = '" + sender.generalInfo.STAFFMAN + "'"));
 			Assert.Equal(1L, Scalar("select count(*) from NOTES n join NOTE_ATTACHMENTS a on a.NOTE_REF = n.NOTE_ID where n.SENDER_REF = '" + sender.generalInfo.STAFFMAN + "'"));
 
-			// logging out empties the tree too, so the next user finds no stale requirement to attach
+			// coming back to the Work panel empties the tree and the attachment shown
 			Get<ListBox>(notes, "lb_class").SelectedItem = course.NAME;
+			tree.SelectedNode = tree.Nodes[0];
+			Call(notes, "button1_Click", null, EventArgs.Empty);
+			Call(notes, "panel2_Paint", null, null);
+			Assert.Empty(tree.Nodes);
+			Assert.Empty(Get<ListBox>(notes, "lb_attachment").Items);
+
+			// logging out empties the tree and the notes list too, so the next user finds no stale requirement or note
+			Get<ListBox>(notes, "lb_stud").SelectedIndex = Get<ArrayList>(notes, "StudentRefs").IndexOf(other.generalInfo.STUDENT_ID);
+			Get<ListBox>(notes, "lb_class").SelectedItem = course.NAME;
+			Call(notes, "b_getnotes_Click", null, EventArgs.Empty);
 			Assert.NotEmpty(tree.Nodes);
 			notes.ClearContents();
 			Assert.Empty(tree.Nodes);
+			Assert.Empty(Get<ListBox>(notes, "lb_notes").Items);
 
 			ReadAndAccept(reader);
 			string stc = Classes.getSTCRecord(student, theClass).STC_ID;

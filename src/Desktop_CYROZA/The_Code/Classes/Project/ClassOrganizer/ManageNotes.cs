@@ -58,6 +58,7 @@ namespace Cyroza.Forms
         public override void ClearContents()
         {
             tree_reqs.Nodes.Clear();
+            lb_notes.Items.Clear();
         }
 
 		private System.Windows.Forms.Label label4;
@@ -457,6 +458,8 @@ namespace Cyroza.Forms
             button1.Enabled = false;
             lb_class.Items.Clear();
             lb_stud.Items.Clear();
+            tree_reqs.Nodes.Clear();
+            lb_attachment.Items.Clear();
             StudentRefs = new System.Collections.ArrayList();
             CourseRefs = new System.Collections.ArrayList();
             note = Notes.generateNote(currUser.generalInfo.STAFFMAN);
