@@ -276,6 +276,7 @@ namespace Cyroza.Forms
 			else
 				this.b_add_sub_req.Enabled = false;
 		
+			if (this.tb_badge_name.Text == "") return;
 			this.tb_badge_name.Enabled = false;
 			this.b_submit.Enabled = false;
 			enable_fields();

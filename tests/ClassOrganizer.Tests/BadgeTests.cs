@@ -40,6 +40,9 @@ namespace Cyroza.Tests
 			add.ShowControl(Admin());
 			string name = Unique("Badge");
 			TreeView tree = Get<TreeView>(add, "tree_reqs");
+			// Submit on an empty name leaves the name box and Submit open
+			Call(add, "b_submit_Click_1", null, EventArgs.Empty);
+			Assert.True(Get<TextBox>(add, "tb_badge_name").Enabled && Get<Button>(add, "b_submit").Enabled);
 			Get<TextBox>(add, "tb_badge_name").Text = name;
 			Call(add, "b_submit_Click_1", null, EventArgs.Empty);
 			AddRequirements(add, tree.Nodes[0], "Safety", "Shooting");

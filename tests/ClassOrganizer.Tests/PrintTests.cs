@@ -29,18 +29,32 @@ namespace Cyroza.Tests
 		public void RosterPageMarksAttendanceAndWhoPasses()
 		{
 			COURSES course = NewCourse();
-			NewBadge(course, "Knots", "Fire");
+			BADGES badge = NewBadge(course, "Knots", "Fire");
+			// Knots holds the sub-requirements 00 and 01
+			REQUIREMENTS knots = WorkRecord.getRequirementFromFullyQualName("0", badge);
+			knots.CHILD_THRESHHOLD = -1;
+			Utility.DefaultBroker.Persist(knots);
+			for (int i = 0; i < 2; i++)
+			{
+				REQUIREMENTS sub = Requirement.generateRequirement();
+				sub.BADGE_REF = badge.BADGE_ID;
+				sub.PARENT_REQ_REF = knots.REQUIREMENT_ID;
+				sub.REQ_LETTER = i.ToString();
+				sub.CHILD_THRESHHOLD = 0;
+				Utility.DefaultBroker.Persist(sub);
+			}
 			Classes theClass = NewClass(course, NewTeacher(), 2042, 5, "9:00 AM");
 			theClass.pullTeacherInformation();
-			string done = Letters(), halfway = Letters();
+			string done = Letters(), halfway = Letters(), third = Letters();
 			AddStudent(theClass, "Ann", done);
 			AddStudent(theClass, "Bob", halfway);
+			AddStudent(theClass, "Cal", third);
 			theClass.pullStudentsInformation();
 			foreach (Students s in theClass.students)
 			{
 				StudentInClass.StudentRow row = new StudentInClass(s, theClass).getStudentRow();
 				row.days = s.generalInfo.N_FAMILY == done ? "1 2" : "2";
-				row.homework = s.generalInfo.N_FAMILY == done ? "0 1" : "0";
+				row.homework = s.generalInfo.N_FAMILY == done ? "0 1 01" : s.generalInfo.N_FAMILY == halfway ? "0" : "1";
 			}
 			new PrinterConfig(Unique("Printer"), 0.5f, 0.5f, 0.5f, 0.5f).saveToDB();
 
@@ -62,6 +76,13 @@ namespace Cyroza.Tests
 			Assert.True(passed[ann]);
 			Assert.False(passed[bob]);
 			Assert.Equal(1, Get<int>(dialog, "numPass"));
+
+			// Cal did 1 but not 01: his cross stands under 1 only
+			string[] reqNames = Get<string[]>(dialog, "reqNames");
+			bool[,] crosses = Get<bool[,]>(dialog, "passedReqs");
+			int cal = Array.IndexOf(names, "Cal " + third);
+			Assert.True(crosses[cal, Array.IndexOf(reqNames, "1")]);
+			Assert.False(crosses[cal, Array.IndexOf(reqNames, "01")]);
 		}
 	}
 }

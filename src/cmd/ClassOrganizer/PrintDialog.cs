@@ -836,7 +836,7 @@ namespace Cyroza.Forms
                     bool thisPasses = true;
                     for (int j = 0; j < reqNames.Length; j++)
                     {
-                        passedReqs[i, j] = !(Regex.Match(student.workremaining, reqNames[j]).Success);
+                        passedReqs[i, j] = !(Regex.Match(student.workremaining, @"(^|,)\s*" + Regex.Escape(reqNames[j]) + @"\s*(,|$)").Success);
                         if (!passedReqs[i, j])
                             thisPasses = false;
                     }
