@@ -73,7 +73,11 @@ namespace Cyroza.Tests
 			Classes theClass = NewClass(course, sender, 2044, 2, "9:00 AM");
 			Students student = AddStudent(theClass, "Eve", Letters()), other = AddStudent(theClass, "Fay", Letters());
 
+			// on a shown form, as in the program, emptying the tree raises AfterSelect for the nodes after the selected one
 			ManageNotes notes = new ManageNotes();
+			Form host = new Form();
+			host.Controls.Add(notes);
+			host.Show();
 			notes.ShowControl(sender);
 			Call(notes, "panel2_Paint", null, null);
 			Get<ListBox>(notes, "lb_stud").SelectedIndex = Get<ArrayList>(notes, "StudentRefs").IndexOf(student.generalInfo.STUDENT_ID);
@@ -84,9 +88,12 @@ namespace Cyroza.Tests
 			Call(notes, "button1_Click", null, EventArgs.Empty);
 			Send(notes, reader, "Eve tied her knots");
 
-			// another student empties the requirement tree; the next note is a note of its own
+			// another student empties the requirement tree and leaves Attach disabled; the next note is a note of its own
+			Button attach = Get<Button>(notes, "button1");
+			tree.SelectedNode = tree.Nodes[0];
 			Get<ListBox>(notes, "lb_stud").SelectedIndex = Get<ArrayList>(notes, "StudentRefs").IndexOf(other.generalInfo.STUDENT_ID);
 			Assert.Empty(tree.Nodes);
+			Assert.False(attach.Enabled);
 			Send(notes, sender, "Fay next");
 			Assert.Equal(2L, Scalar("select count(*) from NOTES where SENDER_REF = '" + sender.generalInfo.STAFFMAN + "'"));
 			Assert.Equal(1L, Scalar("select count(*) from NOTES n join NOTE_ATTACHMENTS a on a.NOTE_REF = n.NOTE_ID where n.SENDER_REF = '" + sender.generalInfo.STAFFMAN + "'"));
@@ -97,6 +104,7 @@ namespace Cyroza.Tests
 			Call(notes, "button1_Click", null, EventArgs.Empty);
 			Call(notes, "panel2_Paint", null, null);
 			Assert.Empty(tree.Nodes);
+			Assert.False(attach.Enabled);
 			Assert.Empty(Get<ListBox>(notes, "lb_attachment").Items);
 
 			// logging out empties the tree and the notes list too, so the next user finds no stale requirement or note

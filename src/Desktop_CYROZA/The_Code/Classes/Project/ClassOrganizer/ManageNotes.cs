@@ -455,10 +455,10 @@ namespace Cyroza.Forms
 
         private void panel2_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
         {
-            button1.Enabled = false;
             lb_class.Items.Clear();
             lb_stud.Items.Clear();
             tree_reqs.Nodes.Clear();
+            button1.Enabled = false;
             lb_attachment.Items.Clear();
             StudentRefs = new System.Collections.ArrayList();
             CourseRefs = new System.Collections.ArrayList();
@@ -562,8 +562,8 @@ namespace Cyroza.Forms
 
         private void lb_stud_SelectedIndexChanged(object sender, System.EventArgs e)
         {
-            button1.Enabled = false;
             tree_reqs.Nodes.Clear();
+            button1.Enabled = false;
             System.Collections.ArrayList course_refs = Students.getAllCourses(StudentRefs[lb_stud.SelectedIndex].ToString());
             this.CourseRefs = new System.Collections.ArrayList();
             lb_class.Items.Clear();
@@ -579,8 +579,8 @@ namespace Cyroza.Forms
 
         private void lb_class_SelectedIndexChanged(object sender, System.EventArgs e)
         {		// student must be selected before class items will appear in list
-            button1.Enabled = false;
             tree_reqs.Nodes.Clear();
+            button1.Enabled = false;
             tree_reqs.Update();
             COURSES crs = Classes.getCOURSESObject(Classes.getCourseRefByName(lb_class.Items[lb_class.SelectedIndex].ToString()));
             BADGES bdg = BADGES.Retrieve(crs.BADGE_REF);
