@@ -79,7 +79,7 @@ namespace Cyroza.Middleware {
 				Classes transitional = new Classes(theClass);
 				transitional.pullCourseInformation();
 				
-				if (transitional.courseInfo.NAME.Equals(searchVal)) {
+				if (transitional.courseInfo != null && transitional.courseInfo.NAME.Equals(searchVal)) {
 					ret.Add(transitional);
 				}
 			}
@@ -95,7 +95,7 @@ namespace Cyroza.Middleware {
 			SqlStatement stmt = new SqlStatement(Utility.DefaultBroker, StatementType.Select, blankItem.SessionBroker.Provider.GetSqlFactory().GetCommand(), sql, typeof(Database.CLASS_TEACHER));
 
 			foreach (Database.CLASS_TEACHER currTeacher in ObjectFactory.GetCollection(typeof(Database.CLASS_TEACHER), stmt.Execute()))
-				if (new Staffman(currTeacher.TEACHER_REF).generalInfo.N_GIVEN.Equals(searchVal))
+				if (!Utility.isVoid(currTeacher.TEACHER_REF) && new Staffman(currTeacher.TEACHER_REF).generalInfo.N_GIVEN.Equals(searchVal))
 					ret.Add(new Classes(currTeacher.CLASS_REF));
 
 			return ret;
@@ -365,6 +365,8 @@ namespace Cyroza.Middleware {
 				if (syllabusInfo == null)
 					syllabusInfo = currItem;
 				else throw new Exception("A class can only have one active syllabus.");
+			if (syllabusInfo == null)
+				return;
 
 			#region course
 
@@ -406,9 +408,9 @@ namespace Cyroza.Middleware {
 				else throw new Exception("A class can only have one active Class_Teacher record.");
 
 			//set the teacher and/or counselor using the class guid foreign keys
-			if (!Utility.isVoid(actualClassTeacherItem.COUNSELOR_REF))
+			if (actualClassTeacherItem != null && !Utility.isVoid(actualClassTeacherItem.COUNSELOR_REF))
 				counselor_i = new Staffman(actualClassTeacherItem.COUNSELOR_REF);
-			if (!Utility.isVoid(actualClassTeacherItem.TEACHER_REF))
+			if (actualClassTeacherItem != null && !Utility.isVoid(actualClassTeacherItem.TEACHER_REF))
 				instructor_i = new Staffman(actualClassTeacherItem.TEACHER_REF);
 
 			teachersPulled_i = true;
@@ -421,8 +423,11 @@ namespace Cyroza.Middleware {
 			String sql = "select * from STUDENTS_TAKE_CLASSES where CLASS_REF LIKE '" + escapeSql(generalInfo.CLASS_ID) + "' and IS_INACTIVE LIKE '" + Utility.serializeBoolean(false) + "' ORDER BY ROSTER_POSITION ASC;";
 			SqlStatement stmt = new SqlStatement(Utility.DefaultBroker, StatementType.Select, blankItem.SessionBroker.Provider.GetSqlFactory().GetCommand(), sql, typeof(Database.STUDENTS_TAKE_CLASSES));
 		
-			foreach (Database.STUDENTS_TAKE_CLASSES currItem in ObjectFactory.GetCollection(typeof(Database.STUDENTS_TAKE_CLASSES), stmt.Execute()))
-				students.Add(new Students(currItem));
+			foreach (Database.STUDENTS_TAKE_CLASSES currItem in ObjectFactory.GetCollection(typeof(Database.STUDENTS_TAKE_CLASSES), stmt.Execute())) {
+				Students found = new Students(currItem);
+				if (found.generalInfo != null)
+					students.Add(found);
+			}
 
 			studentsPulled_i = true;
 		}
@@ -452,6 +457,8 @@ namespace Cyroza.Middleware {
 		public Database.STUDENTS_TAKE_CLASSES addStudent (string familyName, string givenName) {
 			Students existingStudent;
 			existingStudent = Students.searchByName(familyName, givenName);
+			if (!(pulledStudentsInfo))
+				pullStudentsInformation();
 
 			//if this student has not been found in the database, create it.
 			if (existingStudent == null) {
@@ -493,8 +500,12 @@ namespace Cyroza.Middleware {
 
 		/// <summary> Deactivates this class and its entry in CLASS_TEACHER. Forces all other objects containing the class in some form to deactivate their reference to the class.</summary>
 		public void deleteThisClass() {
-			actualClassTeacherItem.IS_INACTIVE = Utility.serializeBoolean(true);
-			Utility.DefaultBroker.Persist(actualClassTeacherItem);
+			if (!(pulledTeacherInfo))
+				pullTeacherInformation();
+			if (actualClassTeacherItem != null) {
+				actualClassTeacherItem.IS_INACTIVE = Utility.serializeBoolean(true);
+				Utility.DefaultBroker.Persist(actualClassTeacherItem);
+			}
 
 			generalInfo.IS_INACTIVE = Utility.serializeBoolean(true);
 			Utility.DefaultBroker.Persist(generalInfo);
@@ -519,7 +530,7 @@ namespace Cyroza.Middleware {
 				case (int)Forms.ClassSearcher.catIDs.TEACHER:
 					if (!(pulledTeacherInfo))
 						pullTeacherInformation();
-					return instructor.generalInfo.N_GIVEN;
+					return instructor == null ? "" : instructor.generalInfo.N_GIVEN;
 
 				default:
 					throw new Exception("Error! Invalid category id: " + catID);

@@ -20,12 +20,13 @@ namespace Cyroza.SecureLayer
 		}
 
 		/// <summary>
-		/// One-way hash of a user's guid, username and password, as kept in STAFFMEN.LOGIN_PASSWORD.
+		/// One-way hash of a user's password, as kept in STAFFMEN.LOGIN_PASSWORD: PBKDF2 (HMAC-SHA256,
+		/// 100000 rounds) salted with the user's guid and username.
 		/// </summary>
 		public static string hashPass(string userGUID, string userID, string password)
 		{
-			byte[] hash = SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes(userGUID + "\n" + userID + "\n" + password));
-			return BitConverter.ToString(hash).Replace("-", "");
+			using (Rfc2898DeriveBytes pbkdf2 = new Rfc2898DeriveBytes(Encoding.UTF8.GetBytes(password), Encoding.UTF8.GetBytes(userGUID + "\n" + userID), 100000, HashAlgorithmName.SHA256))
+				return BitConverter.ToString(pbkdf2.GetBytes(32)).Replace("-", "");
 		}
 	}
 }

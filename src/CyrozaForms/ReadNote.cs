@@ -189,7 +189,8 @@ namespace Cyroza.Forms
 				if (note_attachment.ATTACH_WHAT == "S")
 				{
 					Cyroza.Middleware.Students st = new Cyroza.Middleware.Students(STUDENTS_TAKE_CLASSES.Retrieve(note_attachment.STC_REF));
-					lb_attach.Items.Add(st.generalInfo.N_GIVEN + " " + st.generalInfo.N_FAMILY);
+					if (st.generalInfo != null)
+						lb_attach.Items.Add(st.generalInfo.N_GIVEN + " " + st.generalInfo.N_FAMILY);
 				}
 				else if (note_attachment.ATTACH_WHAT == "R")
 					lb_attach.Items.Add(Cyroza.Middleware.Requirement.getReqDesc(note_attachment.REQUIREMENT_REF));

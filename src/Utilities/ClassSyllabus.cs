@@ -129,12 +129,15 @@ namespace Cyroza.Middleware
 		/// <param name="day">int of CLASS.DAYS</param>
 		/// <param name="currBadge">BADGES object to refrence regarding the given listOfReqs names (fully qualified names)</param>
 		public void setDailyRequirementsAndSave(string listOfReqs, int day, BADGES currBadge, ref ArrayList reqirementsNotMet) {			
-			if( listOfReqs.Length == 0 ) return;
+			if( listOfReqs.Length == 0 && !dailyReqs.ContainsKey( day ) ) return;
 			if( !dailyReqs.ContainsKey( day ) ) dailyReqs.Add( day, new ArrayList() );
 			ArrayList currReqs = (ArrayList)dailyReqs[day];
 			Hashtable hash = new System.Collections.Hashtable();
-			foreach( REQUIREMENT_LIST item in currReqs )
-				hash.Add( WorkRecord.getFullyQualifiedName(item.REQUIREMENT_REF), item );
+			foreach( REQUIREMENT_LIST item in currReqs ) {
+				// a second row of the same requirement is left over, to be reused or made inactive
+				string qual = WorkRecord.getFullyQualifiedName(item.REQUIREMENT_REF);
+				hash.Add( hash.ContainsKey( qual ) ? item.REQ_LIST_ID : qual, item );
+			}
 			
 			ArrayList add = new ArrayList();
 			Match m = Regex.Match( listOfReqs, Utility.RegexSyllabusItems );

@@ -92,6 +92,16 @@ namespace Cyroza.Tests
 			search.RemClass(first);
 			search.checkOneItem(3, week.ToString());
 			Assert.True(search.MatchedClasses.ContainsKey(second.generalInfo.CLASS_ID));
+
+			// a class with neither a class-teacher record nor an active syllabus: no teacher, no course, and it is still deleted
+			Classes bare = new Classes(course);
+			bare.generalInfo.SYLLABUS_REF = "";
+			Utility.DefaultBroker.Persist(bare.generalInfo);
+			bare = new Classes(bare.generalInfo.CLASS_ID);
+			Assert.Equal(2, Classes.searchForCourse(course.NAME).Count);
+			Assert.Equal("", bare.genSearchString((int)ClassSearcher.catIDs.TEACHER));
+			bare.deleteThisClass();
+			Assert.Equal("T", Scalar("select IS_INACTIVE from CLASS where CLASS_ID = '" + bare.generalInfo.CLASS_ID + "'"));
 		}
 
 		/// <summary>A class whose badge asks for requirements 0, 1 and 2, with day 1 of its syllabus saved; returns those not covered.</summary>
@@ -121,6 +131,15 @@ namespace Cyroza.Tests
 			Assert.Equal("0, 2", reopened.classSyllabus.getDailyRequirementList(1));
 			Assert.Equal("", reopened.classSyllabus.getDailyRequirementList(2));
 
+			// a requirement typed twice on a day is saved again without error, and an emptied day keeps none
+			reopened.classSyllabus.setDailyRequirementsAndSave("1, 1", 3, reopened.currBadge, ref notCovered);
+			reopened = new Classes(theClass.generalInfo.CLASS_ID);
+			reopened.pullCourseInformation();
+			Answering(delegate { reopened.classSyllabus.setDailyRequirementsAndSave("1", 3, reopened.currBadge, ref notCovered); });
+			Assert.Equal("1", reopened.classSyllabus.getDailyRequirementList(3));
+			Answering(delegate { reopened.classSyllabus.setDailyRequirementsAndSave("", 3, reopened.currBadge, ref notCovered); });
+			Assert.Equal(0L, Scalar("select count(*) from REQUIREMENT_LIST where C_DAY = 3 and IS_INACTIVE = 'F' and SYLLABUS_REF = '" + theClass.generalInfo.SYLLABUS_REF + "'"));
+
 			// changed again, the day keeps exactly its new requirements
 			ArrayList shown = Answering(delegate { reopened.classSyllabus.setDailyRequirementsAndSave("0, 1", 1, reopened.currBadge, ref notCovered); });
 			Assert.Equal(new object[] { "Changed 2 to: 1" }, shown.ToArray());
@@ -133,7 +152,7 @@ namespace Cyroza.Tests
 			Classes theClass;
 			ClassWithSyllabus("0", out theClass);
 			string family = Letters();
-			AddStudent(theClass, "Ann", family);
+			Students ann = AddStudent(theClass, "Ann", family);
 
 			ViewClass view = new ViewClass();
 			view.init(new ArrayList(new object[] { theClass }), null);
@@ -160,6 +179,12 @@ namespace Cyroza.Tests
 			Assert.Equal("2", row.workremaining);
 			Assert.Equal(2, ((StudentInClass.StudentRow)rows[1]).rosterPosition);
 
+			// a name of more than two words keeps every word after the given name
+			StudentInClass.StudentRow bob = (StudentInClass.StudentRow)rows[1];
+			bob.name = "Bob " + family + " Day-Lee";
+			Assert.Equal(family + " Day-Lee", Scalar("select N_FAMILY from STUDENTS_INFO where N_GIVEN = 'Bob' and N_FAMILY like '" + family + "%'"));
+
+			row.homework = "1, 1";
 			row.homework = "1 2";
 			row = (StudentInClass.StudentRow)rows[0];
 			Assert.Equal("Pass", row.workremaining);
@@ -171,6 +196,11 @@ namespace Cyroza.Tests
 			string stcs = "STC_REF in (select STC_ID from STUDENTS_TAKE_CLASSES where CLASS_REF = '" + theClass.generalInfo.CLASS_ID + "')";
 			Assert.Equal("1", Scalar("select group_concat(A_DAY) from STUDENT_ATTENDANCE where IS_INACTIVE = 'F' and " + stcs));
 			Assert.Equal("2", Scalar("select group_concat(r.REQ_LETTER) from STUDENT_WORK w join REQUIREMENTS r on r.REQUIREMENT_ID = w.REQUIREMENT_REF where w.IS_INACTIVE = 'F' and w." + stcs));
+
+			// an enrollment whose student week is no longer active leaves the roster, with no error shown
+			Scalar("update STUDENT_WEEK set IS_INACTIVE = 'T' where STUDENT_REF = '" + ann.generalInfo.STUDENT_ID + "'");
+			Assert.Empty(Answering(delegate { view.init(new ArrayList(new object[] { new Classes(theClass.generalInfo.CLASS_ID) }), null); }));
+			Assert.Single(Get<ArrayList>(view, "editableData"));
 		}
 	}
 }

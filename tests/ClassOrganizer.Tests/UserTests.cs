@@ -53,7 +53,6 @@ namespace Cyroza.Tests
 			ManageUsers users = Shown();
 			Assert.Equal(1, Call(users, "numClassesTaught", teacher.generalInfo.STAFFMAN));
 
-			taught.pullTeacherInformation();
 			taught.deleteThisClass();
 			Assert.Equal(0, Call(users, "numClassesTaught", teacher.generalInfo.STAFFMAN));
 		}

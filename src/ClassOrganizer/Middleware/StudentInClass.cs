@@ -163,8 +163,9 @@ public STUDENT_WORK DoneHomework(string req_ref) {
                 set
                 {
                     string fullName = value.Trim();
-                    string given_n = Regex.Match (fullName, @"[a-zA-Z]+ ").ToString().Trim();
-                    string family_n = Regex.Match (fullName, @" [a-zA-Z]+").ToString().Trim();
+                    int space = fullName.IndexOf(' ');
+                    string given_n = space < 0 ? fullName : fullName.Substring(0, space);
+                    string family_n = space < 0 ? "" : fullName.Substring(space + 1).Trim();
                     stuRec.studInfo.N_GIVEN = given_n;
                     stuRec.studInfo.N_FAMILY = family_n;
                     Utility.DefaultBroker.Persist(stuRec.studInfo);

@@ -29,7 +29,10 @@ namespace Cyroza.Middleware
                     "select * from STUDENTS_TAKE_CLASSES where CLASS_REF LIKE '" + byClass.generalInfo.CLASS_ID + "' and IS_INACTIVE LIKE '" + Utility.serializeBoolean(false) + "';",
                     typeof(STUDENTS_TAKE_CLASSES));
                 foreach (STUDENTS_TAKE_CLASSES stc in ObjectFactory.GetCollection(typeof(STUDENTS_TAKE_CLASSES), stmt.Execute()))
-                    output.Add(new Students(stc));
+                {
+                    Students found = new Students(stc);
+                    if (found.generalInfo != null) output.Add(found);
+                }
             }
             catch (Exception e) { MessageBox.Show("Error: " + e.Message); }
             return output;
@@ -190,6 +193,7 @@ namespace Cyroza.Middleware
             { MessageBox.Show("Error: " + e.Message); }
 
             STUDENTS_INFO myStudentInfo = null;
+            if (myStudentWeek != null)
             try
             {
                 STUDENTS_INFO tempStudInfo = new STUDENTS_INFO("");

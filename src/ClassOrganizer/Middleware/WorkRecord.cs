@@ -279,7 +279,7 @@ namespace Cyroza.Middleware {
                 REQUIREMENTS item = getRequirementFromFullyQualName(
                     trimmedMatch, (BADGES)Utility.searchForUnique("BADGES",
                     new String[] { "BADGE_ID" }, new string[] { req.BADGE_REF }, true));
-                doneList.Add(item);
+                if (item != null) doneList.Add(item);
                 tempchecker = tempchecker.NextMatch();
             }
 
@@ -383,7 +383,7 @@ namespace Cyroza.Middleware {
                 STUDENT_WORK newWork = generateSTUDENT_WORK();
                 newWork.REQUIREMENT_REF = req.REQUIREMENT_ID;
                 newWork.STC_REF = stcRef;
-                retVal.Add(trimmedMatch, newWork);
+                retVal[trimmedMatch] = newWork;
                 tempchecker = tempchecker.NextMatch();
             }
 

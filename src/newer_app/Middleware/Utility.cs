@@ -116,6 +116,8 @@ namespace Cyroza.Middleware
 			string toAdd;
 			foreach(CLASS_TEACHER curr_obj in ObjectFactory.GetCollection(typeof(CLASS_TEACHER),sind_stmt_exe.Execute()))
 			{
+				if(isVoid(curr_obj.TEACHER_REF))
+					continue;
 				toAdd = new Staffman(curr_obj.TEACHER_REF).generalInfo.N_GIVEN;
 				if(!retVal.Contains(toAdd))
 					retVal.Add(toAdd);
