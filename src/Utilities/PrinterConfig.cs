@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using Cyroza.Database;
 using System.Windows.Forms;
@@ -29,10 +30,10 @@ namespace Cyroza.Middleware
 			if( !m1.Success )
 				MessageBox.Show( "Error, invalid printer string: \n" + settings );
 			else {
-				leftMargin = (float)Double.Parse( m1.Groups[1].ToString() );
-				rightMargin = (float)Double.Parse( m1.Groups[2].ToString() );
-				upperMargin = (float)Double.Parse( m1.Groups[3].ToString() );
-				lowerMargin = (float)Double.Parse( m1.Groups[4].ToString() );
+				leftMargin = (float)Double.Parse( m1.Groups[1].ToString(), CultureInfo.InvariantCulture );
+				rightMargin = (float)Double.Parse( m1.Groups[2].ToString(), CultureInfo.InvariantCulture );
+				upperMargin = (float)Double.Parse( m1.Groups[3].ToString(), CultureInfo.InvariantCulture );
+				lowerMargin = (float)Double.Parse( m1.Groups[4].ToString(), CultureInfo.InvariantCulture );
 			}
 		}
 
@@ -42,8 +43,8 @@ namespace Cyroza.Middleware
 			if( lst == null )
 				lst = new LIST_SPECIAL_TAGS( printerName_i );
 			lst.IS_INACTIVE = Utility.serializeBoolean( false );
-			lst.NAME = leftMargin.ToString("F") + "," + rightMargin.ToString("F")
-				+ "," + upperMargin.ToString("F") + "," + lowerMargin.ToString("F");
+			lst.NAME = leftMargin.ToString("F", CultureInfo.InvariantCulture) + "," + rightMargin.ToString("F", CultureInfo.InvariantCulture)
+				+ "," + upperMargin.ToString("F", CultureInfo.InvariantCulture) + "," + lowerMargin.ToString("F", CultureInfo.InvariantCulture);
 			Utility.DefaultBroker.Persist( lst );
 		}
 

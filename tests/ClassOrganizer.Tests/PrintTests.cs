@@ -21,6 +21,14 @@ namespace Cyroza.Tests
 			PrinterConfig back = new PrinterConfig(kept.STAG_ID, kept.NAME);
 			Assert.Equal(printer + "(0.2,0.5,0.8,1)", back.ToString());
 
+			// an inset that is not a number is refused, and the kept insets stay
+			Forms.PrintDialog dialog = new Forms.PrintDialog();
+			Call(dialog, "checkInstalledPrinters");
+			Get<ListBox>(dialog, "lbCurrPrinters").SelectedItem = back.ToString();
+			Get<TextBox>(dialog, "tbLeft").Text = "wide";
+			Assert.Equal(new object[] { "Please enter a _number_ for each inset." }, Answering(delegate { Call(dialog, "saveCurrPrinterCfg", null, EventArgs.Empty); }).ToArray());
+			Assert.Equal("0.25,0.50,0.75,1.00", Scalar("select NAME from LIST_SPECIAL_TAGS where STAG_ID = '" + printer + "'"));
+
 			back.disable();
 			Assert.Null(Utility.searchForUnique("LIST_SPECIAL_TAGS", new string[] { "STAG_ID" }, new string[] { printer }, true));
 		}
@@ -83,6 +91,16 @@ namespace Cyroza.Tests
 			int cal = Array.IndexOf(names, "Cal " + third);
 			Assert.True(crosses[cal, Array.IndexOf(reqNames, "1")]);
 			Assert.False(crosses[cal, Array.IndexOf(reqNames, "01")]);
+
+			// counted from a Friday start, Ann's second day is past the week: it is warned of and left off the page
+			theClass.generalInfo.START_DAY = "4";
+			Forms.PrintDialog late = new Forms.PrintDialog();
+			late.Shown += delegate { late.Close(); };
+			late.initAndShow(theClass);
+			PrintDocument latePage = Get<PrintDocument>(late, "pdRoster");
+			latePage.PrintController = new PreviewPrintController();
+			Assert.Equal(3, Answering(delegate { latePage.Print(); }).Count);
+			Assert.True(Get<bool[,]>(late, "attendance")[Array.IndexOf(Get<string[]>(late, "testNames"), "Ann " + done), 4]);
 		}
 	}
 }

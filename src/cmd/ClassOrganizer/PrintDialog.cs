@@ -637,6 +637,13 @@ namespace Cyroza.Forms
         {
             // Is this a new printer config?
             bool newCfgPrinter = !lbCurrPrinters.Items.Contains(currPC.ToString());
+            double inset;
+            if (!Double.TryParse(tbLeft.Text, out inset) || !Double.TryParse(tbRight.Text, out inset)
+                || !Double.TryParse(tbUpper.Text, out inset) || !Double.TryParse(tbLower.Text, out inset))
+            {
+                MessageBox.Show("Please enter a _number_ for each inset.");
+                return;
+            }
             currPC.left = (float)Double.Parse(tbLeft.Text);
             currPC.right = (float)Double.Parse(tbRight.Text);
             currPC.upper = (float)Double.Parse(tbUpper.Text);
@@ -760,6 +767,7 @@ namespace Cyroza.Forms
                 ppDialog.FormBorderStyle = FormBorderStyle.Fixed3D;
                 ppDialog.SetBounds(20, 20, Width, Height);
                 ppDialog.ShowDialog();
+                ppDialog.Dispose();
             }
         }
 
@@ -819,7 +827,8 @@ namespace Cyroza.Forms
                         if (toMark > 4)
                             MessageBox.Show("Invalid day: " + (toMark - firstDay) + "\n" +
                                 "...when combined with starting day: " + Utility.LongDayInitials[firstDay]);
-                        attendance[i, toMark] = true;
+                        else
+                            attendance[i, toMark] = true;
                     }
                 }
 

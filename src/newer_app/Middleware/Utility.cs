@@ -88,7 +88,7 @@ namespace Cyroza.Middleware
 				if(!retVal.Contains(curr_obj.C_WEEK.ToString()))
 					retVal.Add(curr_obj.C_WEEK.ToString());
 			}
-			retVal.Sort();
+			retVal.Sort(System.Collections.Generic.Comparer<string>.Create(delegate(string a, string b) { return int.Parse(a).CompareTo(int.Parse(b)); }));
 			return retVal;
 		}
 
@@ -476,7 +476,7 @@ namespace Cyroza.Middleware
 						if(attendance[i,j])
 							drawCross(g,plainblack1,reqLeftsX[j],y_loc,boxSize);
 					}
-					for(int j=0;j<requirementNames.Length;j++)
+					for(int j=0;j<numberOfReqs;j++)
 						if(reqsDone[i,j])
 							drawCross(g,plainblack1,rightmostReqX+(j*reqWidths),y_loc,boxSize);					
 					float passSpecificLoc = partWidth;
