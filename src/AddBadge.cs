@@ -227,6 +227,8 @@ namespace Cyroza.Forms
 
 		private void b_add_sub_req_Click(object sender, System.EventArgs e)
 		{
+			if (this.tree_reqs.SelectedNode == null)
+				return;
 			this.tree_reqs.Update();
 			this.tree_reqs.SelectedNode.Nodes.Add(new TreeNode(this.tb_new_req.Text));
 			this.tree_reqs.EndUpdate();

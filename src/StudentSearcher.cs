@@ -241,8 +241,10 @@ namespace Cyroza.Forms
 				StudentView temp = new StudentView();
 				temp.init(currUser,selectedStudent);
 				temp.Show();
-			} catch (Exception) {
+			} catch (ArgumentOutOfRangeException) {
 				MessageBox.Show("Please select a valid student.");
+			} catch (Exception ex) {
+				MessageBox.Show("Error: " + ex.Message);
 			}
 		}
 

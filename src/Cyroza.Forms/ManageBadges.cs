@@ -209,7 +209,7 @@ namespace Cyroza.Forms
 
 			lb_curr_badge.Items.Clear();
 			
-			lb_curr_badge.Update();
+			lb_curr_badge.BeginUpdate();
 
 			String tableName = "BADGES";
 			ArrayList bl;

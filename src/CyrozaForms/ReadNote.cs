@@ -225,6 +225,7 @@ namespace Cyroza.Forms
 							{
 								stc.CLASS_REF = cl.generalInfo.CLASS_ID;
 								Cyroza.Middleware.Utility.DefaultBroker.Persist(stc);
+								break;
 							}
 						}
 					}

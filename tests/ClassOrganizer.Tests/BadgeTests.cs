@@ -45,6 +45,10 @@ namespace Cyroza.Tests
 			Assert.True(Get<TextBox>(add, "tb_badge_name").Enabled && Get<Button>(add, "b_submit").Enabled);
 			Get<TextBox>(add, "tb_badge_name").Text = name;
 			Call(add, "b_submit_Click_1", null, EventArgs.Empty);
+			// Add Sub Req with no requirement picked adds nothing
+			Get<TextBox>(add, "tb_new_req").Text = "Loose";
+			Call(add, "b_add_sub_req_Click", null, EventArgs.Empty);
+			Assert.Empty(tree.Nodes[0].Nodes);
 			AddRequirements(add, tree.Nodes[0], "Safety", "Shooting");
 			AddRequirements(add, tree.Nodes[0].Nodes[0], "Range commands");
 			BADGES saved = Save(add, name, course, "2006-05-01");

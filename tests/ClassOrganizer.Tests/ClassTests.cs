@@ -52,6 +52,14 @@ namespace Cyroza.Tests
 
 			search.checkOneItem(3, "5");
 			Assert.Empty(search.MatchedClasses);
+
+			// a class counted once more after it matched stays matched, once
+			ClassLookup lookup = new ClassLookup(2, 5);
+			Hashtable matched = new Hashtable();
+			lookup.incClass(earlier, 0, ref matched);
+			lookup.incClass(earlier, 1, ref matched);
+			lookup.incClass(earlier, 1, ref matched);
+			Assert.Single(matched);
 		}
 
 		[Fact]
@@ -201,6 +209,18 @@ namespace Cyroza.Tests
 			Scalar("update STUDENT_WEEK set IS_INACTIVE = 'T' where STUDENT_REF = '" + ann.generalInfo.STUDENT_ID + "'");
 			Assert.Empty(Answering(delegate { view.init(new ArrayList(new object[] { new Classes(theClass.generalInfo.CLASS_ID) }), null); }));
 			Assert.Single(Get<ArrayList>(view, "editableData"));
+
+			// on a shown form, an "Add HW" button pressed and released outside its column is no longer pressed
+			Form host = new Form();
+			host.Controls.Add(view);
+			host.Show();
+			DataGrid grid = Get<DataGrid>(view, "dgClass");
+			MultiHighlightButtonStyle addHW = (MultiHighlightButtonStyle)grid.TableStyles[0].GridColumnStyles[5];
+			System.Drawing.Rectangle cell = grid.GetCellBounds(0, 5);
+			addHW.HandleMouseDown(grid, new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0));
+			Assert.Equal(0, Get<int>(addHW, "_pressedRow"));
+			addHW.HandleMouseUp(grid, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+			Assert.Equal(-1, Get<int>(addHW, "_pressedRow"));
 		}
 	}
 }

@@ -40,16 +40,30 @@ namespace Cyroza.Tests
 			COURSES course = NewCourse();
 			Staffman sender = NewTeacher(), reader = NewTeacher();
 			Classes from = NewClass(course, sender, 2044, 1, "9:00 AM");
-			Classes to = NewClass(course, reader, 2044, 1, "10:00 AM");
+			NewClass(course, reader, 2044, 1, "10:00 AM");
+			NewClass(course, reader, 2044, 1, "11:00 AM");
 			string family = Letters();
 			Students student = AddStudent(from, "Dee", family);
 
+			// on a shown form, as MainMenu shows it, the Student panel is readied when it is shown; a repaint keeps the attachment
 			ManageNotes notes = new ManageNotes();
+			Form host = new Form();
+			host.Controls.Add(notes);
+			notes.Hide();
+			host.Show();
 			notes.ShowControl(sender);
-			Call(notes, "panel1_Paint", null, null);
+			Get<RadioButton>(notes, "rb_att_student").Checked = true;
 			Get<ListBox>(notes, "lb_att_stud_class").SelectedItem = course.NAME;
 			Get<ListBox>(notes, "lb_att_stud_stud").SelectedIndex = 0;
 			Call(notes, "b_att_stud_Click", null, EventArgs.Empty);
+			Get<Panel>(notes, "panel1").Refresh();
+			Get<ListBox>(notes, "lb_att_stud_class").SelectedIndex = -1;
+			Assert.Empty(Get<ListBox>(notes, "lb_att_stud_stud").Items);
+
+			// a username that nobody has is refused, and the note is kept for a corrected one
+			Get<TextBox>(notes, "tb_to").Text = "nobody" + Letters();
+			Assert.Single(Answering(delegate { Call(notes, "button2_Click", null, EventArgs.Empty); }));
+			Assert.Equal(0L, Scalar("select count(*) from NOTES where SENDER_REF = '" + sender.generalInfo.STAFFMAN + "'"));
 			Send(notes, reader, "Dee joins you");
 
 			string stc = Classes.getSTCRecord(student, from).STC_ID;
@@ -59,7 +73,8 @@ namespace Cyroza.Tests
 			Assert.Equal(sender.generalInfo.N_GIVEN + " ", Get<Label>(read, "lbl_from").Text);
 			Assert.Equal("Dee joins you", Get<TextBox>(read, "tb_message").Text);
 			Assert.Equal("Dee " + family, Get<ListBox>(read, "lb_attach").Items[0]);
-			Assert.Equal(to.generalInfo.CLASS_ID, Scalar("select CLASS_REF from STUDENTS_TAKE_CLASSES where STC_ID = '" + stc + "'"));
+			// the reader has two sections of the course: the student joins the first one listed
+			Assert.Equal(((Classes)Classes.searchForTeacher(reader.generalInfo.N_GIVEN)[0]).generalInfo.CLASS_ID, Scalar("select CLASS_REF from STUDENTS_TAKE_CLASSES where STC_ID = '" + stc + "'"));
 			Assert.Equal("0", Scalar("select NEW from NOTES where RECIEVER_REF = '" + reader.generalInfo.STAFFMAN + "'"));
 		}
 
@@ -77,15 +92,19 @@ namespace Cyroza.Tests
 			ManageNotes notes = new ManageNotes();
 			Form host = new Form();
 			host.Controls.Add(notes);
+			notes.Hide();
 			host.Show();
 			notes.ShowControl(sender);
-			Call(notes, "panel2_Paint", null, null);
+			Get<RadioButton>(notes, "rb_att_student").Checked = true;
+			Get<RadioButton>(notes, "rb_att_work").Checked = true;
 			Get<ListBox>(notes, "lb_stud").SelectedIndex = Get<ArrayList>(notes, "StudentRefs").IndexOf(student.generalInfo.STUDENT_ID);
 			Get<ListBox>(notes, "lb_class").SelectedItem = course.NAME;
 			TreeView tree = Get<TreeView>(notes, "tree_reqs");
 			Assert.Equal(2, tree.Nodes.Count);
 			tree.SelectedNode = tree.Nodes[0];
 			Call(notes, "button1_Click", null, EventArgs.Empty);
+			Get<Panel>(notes, "panel2").Refresh();
+			Assert.Single(Get<ListBox>(notes, "lb_attachment").Items);
 			Send(notes, reader, "Eve tied her knots");
 
 			// another student empties the requirement tree and leaves Attach disabled; the next note is a note of its own
@@ -102,10 +121,18 @@ namespace Cyroza.Tests
 			Get<ListBox>(notes, "lb_class").SelectedItem = course.NAME;
 			tree.SelectedNode = tree.Nodes[0];
 			Call(notes, "button1_Click", null, EventArgs.Empty);
-			Call(notes, "panel2_Paint", null, null);
+			Get<RadioButton>(notes, "rb_att_student").Checked = true;
+			Get<RadioButton>(notes, "rb_att_work").Checked = true;
 			Assert.Empty(tree.Nodes);
 			Assert.False(attach.Enabled);
 			Assert.Empty(Get<ListBox>(notes, "lb_attachment").Items);
+
+			// a list losing its selection, as emptying it does, leaves nothing hanging on it
+			Get<ListBox>(notes, "lb_stud").SelectedIndex = Get<ArrayList>(notes, "StudentRefs").IndexOf(other.generalInfo.STUDENT_ID);
+			Get<ListBox>(notes, "lb_class").SelectedItem = course.NAME;
+			Get<ListBox>(notes, "lb_class").SelectedIndex = -1;
+			Assert.Empty(tree.Nodes);
+			Get<ListBox>(notes, "lb_stud").SelectedIndex = -1;
 
 			// logging out empties the tree and the notes list too, so the next user finds no stale requirement or note
 			Get<ListBox>(notes, "lb_stud").SelectedIndex = Get<ArrayList>(notes, "StudentRefs").IndexOf(other.generalInfo.STUDENT_ID);

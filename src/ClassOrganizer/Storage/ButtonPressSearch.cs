@@ -125,9 +125,11 @@ namespace Cyroza.Storage {
         /// <param name="getSearchClasses">Looks up the classes matching a button's text.</param>
         public void addRow(int rowID, string rowTitle, ArrayList searchOptions, ClassesByTopicRetriever getSearchClasses) {
             while (rows.Count <= rowID) rows.Add(null);
+            Graphics g = CreateGraphics();
             ButtonRow toInsert = new ButtonRow(
                 new Panel(), rowTitle, rowID * pnlRowHeight, rowID, searchOptions,
-                getSearchClasses, CreateGraphics(), new EventHandler(anyButtonClicked));
+                getSearchClasses, g, new EventHandler(anyButtonClicked));
+            g.Dispose();
 
             rows[rowID] = toInsert;
 
@@ -167,7 +169,9 @@ namespace Cyroza.Storage {
                 }
                 else {
                     // if the button doesn't exist in the panel, add it...
-                    SearcherCheckBox newBtn = new SearcherCheckBox(currSearchable, currRow.btnNextX, i, CreateGraphics());
+                    Graphics g = CreateGraphics();
+                    SearcherCheckBox newBtn = new SearcherCheckBox(currSearchable, currRow.btnNextX, i, g);
+                    g.Dispose();
                     newBtn.Click += new EventHandler(this.anyButtonClicked);
                     currRow.buttonsByText.Add(currSearchable, newBtn);
                     currRow.buttonsPanel.Controls.Add(newBtn);

@@ -27,7 +27,7 @@ namespace Cyroza.Storage {
             }
             ((ClassTriplet)potentials[item.generalInfo.CLASS_ID]).flags[catID] = true;
             ((ClassTriplet)potentials[item.generalInfo.CLASS_ID]).count++;
-            if (((ClassTriplet)potentials[item.generalInfo.CLASS_ID]).count >= threshhold) allMatched.Add(item.generalInfo.CLASS_ID, item);
+            if (((ClassTriplet)potentials[item.generalInfo.CLASS_ID]).count >= threshhold) allMatched[item.generalInfo.CLASS_ID] = item;
         }
 
         public void decClass(Classes item, int catID, ref Hashtable allMatched) {

@@ -123,7 +123,11 @@ namespace Cyroza.Storage
 
             // Determine if the click was on the custom column. 
             bool isButtonColumn = (hit.Column == _columnNum) && (hit.Row > -1);
-            if (!isButtonColumn) return;
+            if (!isButtonColumn) {
+                _pressedRow = -1;
+                g.Dispose();
+                return;
+            }
 
             // Get the clicked cell bounds. 
             Rectangle bounds = new Rectangle(0,0,0,0); 
@@ -134,6 +138,7 @@ namespace Cyroza.Storage
             g.Dispose();
 
             if (_pressedRow == -1) return;
+            _pressedRow = -1;
 
             // Clicked within the button bounds. 
             if (isButtonColumn) { 
@@ -159,7 +164,7 @@ namespace Cyroza.Storage
 
             g.FillRectangle(backBrush, bounds);           
 
-            if (_pressedRow != -1) drawButton(bounds, g, myButtonDown);
+            if (_pressedRow == rowNum) drawButton(bounds, g, myButtonDown);
             else drawButton(bounds, g, myButtonUp);
             
         } 

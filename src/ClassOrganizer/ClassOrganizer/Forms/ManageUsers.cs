@@ -135,6 +135,8 @@ namespace Cyroza.Forms
 
 		private void fillPanel()
 		{
+			while (panel1.Controls.Count > 0)
+				panel1.Controls[0].Dispose();
 			panel1.Controls.Clear();
 
 			activeBoxes.Clear();
@@ -293,6 +295,8 @@ namespace Cyroza.Forms
 							saveButton.Enabled = false;
 						}
 					}
+					// the rebuilt list shows the user's current role again
+					roleBox.SelectedItem = ((Staffman)allUsers[x]).generalInfo.USER_ROLE;
 				}
 			}
 
@@ -544,7 +548,9 @@ namespace Cyroza.Forms
 			{
 				System.Windows.Forms.MessageBox.Show("There are " + numClasses.ToString() + 
 					" active classes corresponding to this user. You must delete these classes in order to set this user to be inactive.");
+				((ExtendedCheckBox)sender).CheckedChanged -= new EventHandler(activeBoxCheckedChanged);
 				((ExtendedCheckBox)sender).Checked = true;
+				((ExtendedCheckBox)sender).CheckedChanged += new EventHandler(activeBoxCheckedChanged);
 			}
 		}
 

@@ -46,7 +46,8 @@ namespace Cyroza.Forms
 		/// </summary>
 		private static void InitializeComponent()
 		{
-			// Create the form controls
+			// Create the form controls; a position is only kept for the call that gives it
+			_xPos = _yPos = -1;
 			frmBadgeSelectDialog = new Form();
 			tvBadgeReqs = new TreeView();
 			btnOK = new Button();
@@ -115,6 +116,7 @@ namespace Cyroza.Forms
 		/// </summary>
 		private static void LoadForm(BADGES badge, System.Collections.ArrayList checkedReqs)
 		{
+			OutputResponse = new BadgeSelectBoxResult();
 			OutputResponse.ReturnCode = DialogResult.Ignore; //Just in case code later causes some bogus  Dialog result
 			OutputResponse.Requirements = new System.Collections.ArrayList();
 
@@ -220,6 +222,7 @@ namespace Cyroza.Forms
 			FormPrompt = Prompt;
 			LoadForm(forBadge, new System.Collections.ArrayList());
 			frmBadgeSelectDialog.ShowDialog();
+			frmBadgeSelectDialog.Dispose();
 			return OutputResponse;
 		}
 
@@ -234,6 +237,7 @@ namespace Cyroza.Forms
 			FormPrompt = Prompt;
 			LoadForm(forBadge, currCheckedReqs);
 			frmBadgeSelectDialog.ShowDialog();
+			frmBadgeSelectDialog.Dispose();
 			return OutputResponse;
 		}
 		
@@ -247,6 +251,7 @@ namespace Cyroza.Forms
 			YPosition = YPos;
 			LoadForm(forBadge, new System.Collections.ArrayList());
 			frmBadgeSelectDialog.ShowDialog();
+			frmBadgeSelectDialog.Dispose();
 			return OutputResponse;
 		}
 
@@ -260,6 +265,7 @@ namespace Cyroza.Forms
 			YPosition = YPos;
 			LoadForm(forBadge, currCheckedReqs);
 			frmBadgeSelectDialog.ShowDialog();
+			frmBadgeSelectDialog.Dispose();
 			return OutputResponse;
 		}
 #endregion

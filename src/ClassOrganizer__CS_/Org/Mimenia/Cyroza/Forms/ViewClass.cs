@@ -496,6 +496,7 @@ namespace Cyroza.Forms {
 					}
 					r.homework = homeworkCells.ToString();
 					editableData[e.RowIndex] = r;
+					dgClass.Refresh();
 				}
 		}
 

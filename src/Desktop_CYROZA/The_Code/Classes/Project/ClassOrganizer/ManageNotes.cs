@@ -164,7 +164,7 @@ namespace Cyroza.Forms
             this.panel2.Name = "panel2";
             this.panel2.Size = new System.Drawing.Size(312, 272);
             this.panel2.TabIndex = 24;
-            this.panel2.Paint += new System.Windows.Forms.PaintEventHandler(this.panel2_Paint);
+            this.panel2.VisibleChanged += new System.EventHandler(this.panel2_Paint);
             // 
             // tree_reqs
             // 
@@ -240,7 +240,7 @@ namespace Cyroza.Forms
             this.panel1.Size = new System.Drawing.Size(264, 144);
             this.panel1.TabIndex = 23;
             this.panel1.Visible = false;
-            this.panel1.Paint += new System.Windows.Forms.PaintEventHandler(this.panel1_Paint);
+            this.panel1.VisibleChanged += new System.EventHandler(this.panel1_Paint);
             // 
             // lb_att_stud_stud
             // 
@@ -453,8 +453,10 @@ namespace Cyroza.Forms
             b_read_note.Enabled = false;
         }
 
-        private void panel2_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
+        private void panel2_Paint(object sender, System.EventArgs e)
         {
+            if (!panel2.Visible || currUser == null)
+                return;
             lb_class.Items.Clear();
             lb_stud.Items.Clear();
             tree_reqs.Nodes.Clear();
@@ -466,7 +468,7 @@ namespace Cyroza.Forms
             note_attachment = null;
             lbl_from.Text = currUser.generalInfo.N_NICKNAME;
             System.Collections.IList studs = Students.getEveryStudent();
-            lb_stud.Update();
+            lb_stud.BeginUpdate();
             foreach (STUDENTS_INFO stud in studs)
             {
                 lb_stud.Items.Add(stud.N_GIVEN + " " + stud.N_FAMILY + "     " + stud.STUDENT_ID);
@@ -475,8 +477,10 @@ namespace Cyroza.Forms
             lb_stud.EndUpdate();
         }
 
-        private void panel1_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
+        private void panel1_Paint(object sender, System.EventArgs e)
         {
+            if (!panel1.Visible || currUser == null)
+                return;
             b_att_stud.Enabled = false;
             lb_att_stud_class.Items.Clear();
             lb_att_stud_stud.Items.Clear();
@@ -498,6 +502,8 @@ namespace Cyroza.Forms
         {
             lb_att_stud_stud.Items.Clear();
             b_att_stud.Enabled = false;
+            if (lb_att_stud_class.SelectedIndex < 0)
+                return;
             System.Collections.ArrayList classes = new ArrayList();
             this.StudentRefs.Clear();
             classes = Classes.searchForTeacher(currUser.generalInfo.N_GIVEN);
@@ -538,6 +544,11 @@ namespace Cyroza.Forms
             foreach (Staffman staff in list)
                 if (staff.generalInfo.N_USERNAME == tb_to.Text)
                     note.RECIEVER_REF = staff.generalInfo.STAFFMAN;
+            if (Utility.isVoid(note.RECIEVER_REF))
+            {
+                MessageBox.Show("No user exists with the username \"" + tb_to.Text + "\".");
+                return;
+            }
 
             note.NOTE_TEXT = tb_message.Text;
             Cyroza.Middleware.Utility.DefaultBroker.Persist(note);
@@ -564,6 +575,8 @@ namespace Cyroza.Forms
         {
             tree_reqs.Nodes.Clear();
             button1.Enabled = false;
+            if (lb_stud.SelectedIndex < 0)
+                return;
             System.Collections.ArrayList course_refs = Students.getAllCourses(StudentRefs[lb_stud.SelectedIndex].ToString());
             this.CourseRefs = new System.Collections.ArrayList();
             lb_class.Items.Clear();
@@ -581,6 +594,8 @@ namespace Cyroza.Forms
         {		// student must be selected before class items will appear in list
             tree_reqs.Nodes.Clear();
             button1.Enabled = false;
+            if (lb_class.SelectedIndex < 0)
+                return;
             tree_reqs.Update();
             COURSES crs = Classes.getCOURSESObject(Classes.getCourseRefByName(lb_class.Items[lb_class.SelectedIndex].ToString()));
             BADGES bdg = BADGES.Retrieve(crs.BADGE_REF);
