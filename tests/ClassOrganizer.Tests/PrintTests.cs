@@ -92,15 +92,24 @@ namespace Cyroza.Tests
 			Assert.True(crosses[cal, Array.IndexOf(reqNames, "1")]);
 			Assert.False(crosses[cal, Array.IndexOf(reqNames, "01")]);
 
-			// counted from a Friday start, Ann's second day is past the week: it is warned of and left off the page
-			theClass.generalInfo.START_DAY = "4";
+			// the class moved to a Tuesday start after Cal's fifth day was kept: that day is warned of and left off the page
+			foreach (Students s in theClass.students)
+				if (s.generalInfo.N_FAMILY == third)
+				{
+					StudentInClass.StudentRow row = new StudentInClass(s, theClass).getStudentRow();
+					row.days = "5";
+				}
+			theClass.generalInfo.START_DAY = "1";
+			Utility.DefaultBroker.Persist(theClass.generalInfo);
 			Forms.PrintDialog late = new Forms.PrintDialog();
 			late.Shown += delegate { late.Close(); };
 			late.initAndShow(theClass);
 			PrintDocument latePage = Get<PrintDocument>(late, "pdRoster");
 			latePage.PrintController = new PreviewPrintController();
-			Assert.Equal(3, Answering(delegate { latePage.Print(); }).Count);
-			Assert.True(Get<bool[,]>(late, "attendance")[Array.IndexOf(Get<string[]>(late, "testNames"), "Ann " + done), 4]);
+			Assert.Single(Answering(delegate { latePage.Print(); }));
+			bool[,] lateDays = Get<bool[,]>(late, "attendance");
+			int annLate = Array.IndexOf(Get<string[]>(late, "testNames"), "Ann " + done);
+			Assert.True(lateDays[annLate, 1] && lateDays[annLate, 2] && !lateDays[annLate, 0]);
 		}
 	}
 }
