@@ -453,6 +453,7 @@ namespace Cyroza.Forms
             b_read_note.Enabled = false;
         }
 
+        // readies the panel each time it is shown to a user, not on each repaint
         private void panel2_Paint(object sender, System.EventArgs e)
         {
             if (!panel2.Visible || currUser == null)
@@ -477,6 +478,7 @@ namespace Cyroza.Forms
             lb_stud.EndUpdate();
         }
 
+        // readies the panel each time it is shown to a user, not on each repaint
         private void panel1_Paint(object sender, System.EventArgs e)
         {
             if (!panel1.Visible || currUser == null)
