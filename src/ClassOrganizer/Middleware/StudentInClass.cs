@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Text;
 using Cyroza.Database;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Gentle.Framework;
 
