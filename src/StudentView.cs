@@ -46,7 +46,7 @@ namespace Cyroza.Forms
 				if (c.generalInfo.IS_INACTIVE != Utility.serializeBoolean(false) || Classes.getSTCRecord(student, c) == null)
 					continue;
 				c.pullCourseInformation();
-				lvClasses.Items.Add(new ListViewItem(new string[] {c.courseInfo.NAME,
+				lvClasses.Items.Add(new ListViewItem(new string[] {c.courseInfo == null ? "" : c.courseInfo.NAME,
 					c.generalInfo.C_WEEK.ToString(), c.generalInfo.C_YEAR.ToString(), c.generalInfo.TIMESLOT}));
 			}
 		}

@@ -305,7 +305,7 @@ namespace Cyroza.Middleware {
 			get { 
 				if (!(pulledCourseInfo))
 					pullCourseInformation();
-				return courseInfo.NAME + " " + generalInfo.C_WEEK + "," + generalInfo.C_YEAR;
+				return (courseInfo == null ? "" : courseInfo.NAME) + " " + generalInfo.C_WEEK + "," + generalInfo.C_YEAR;
 			}
 		}
 
@@ -525,7 +525,7 @@ namespace Cyroza.Middleware {
 				case (int)Forms.ClassSearcher.catIDs.COURSE:
 					if (!(pulledCourseInfo))
 						pullCourseInformation();
-					return courseInfo.NAME;
+					return courseInfo == null ? "" : courseInfo.NAME;
 
 				case (int)Forms.ClassSearcher.catIDs.TEACHER:
 					if (!(pulledTeacherInfo))

@@ -215,13 +215,13 @@ namespace Cyroza.Forms
 						STUDENTS_TAKE_CLASSES stc = Cyroza.Middleware.Students.GetSTC(note_attachment.STC_REF);
 						Cyroza.Middleware.Classes c = Cyroza.Middleware.Classes.GetClass(stc.CLASS_REF);
 						c.pullCourseInformation();
-						string courseid = c.courseInfo.COURSE_ID;
+						string courseid = c.courseInfo == null ? null : c.courseInfo.COURSE_ID;
 						ArrayList clist = Cyroza.Middleware.Classes.searchForTeacher(currUser);
 						
 						foreach (Cyroza.Middleware.Classes cl in clist)
 						{
 							cl.pullCourseInformation();
-							if (cl.courseInfo.COURSE_ID == courseid)
+							if (cl.courseInfo != null && cl.courseInfo.COURSE_ID == courseid)
 							{
 								stc.CLASS_REF = cl.generalInfo.CLASS_ID;
 								Cyroza.Middleware.Utility.DefaultBroker.Persist(stc);

@@ -108,6 +108,8 @@ namespace Cyroza.Tests
 			bare = new Classes(bare.generalInfo.CLASS_ID);
 			Assert.Equal(2, Classes.searchForCourse(course.NAME).Count);
 			Assert.Equal("", bare.genSearchString((int)ClassSearcher.catIDs.TEACHER));
+			Assert.Equal("", bare.genSearchString((int)ClassSearcher.catIDs.COURSE));
+			Assert.Equal(" " + bare.generalInfo.C_WEEK + "," + bare.generalInfo.C_YEAR, bare.aggrName);
 			bare.deleteThisClass();
 			Assert.Equal("T", Scalar("select IS_INACTIVE from CLASS where CLASS_ID = '" + bare.generalInfo.CLASS_ID + "'"));
 		}

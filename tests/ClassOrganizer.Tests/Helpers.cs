@@ -130,6 +130,15 @@ namespace Cyroza.Tests
 			return new Classes(added.generalInfo.CLASS_ID);
 		}
 
+		/// <summary>A class of the teacher's that has no syllabus reference.</summary>
+		public static Classes NewClassWithoutSyllabus(COURSES course, Staffman teacher)
+		{
+			Classes bare = NewClass(course, teacher, 2045, 1, "2:00 PM");
+			bare.generalInfo.SYLLABUS_REF = "";
+			Utility.DefaultBroker.Persist(bare.generalInfo);
+			return bare;
+		}
+
 		/// <summary>A student added to the class's roster and named there, as the class record view does.</summary>
 		public static Students AddStudent(Classes toClass, string given, string family)
 		{

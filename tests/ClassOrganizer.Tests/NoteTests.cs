@@ -40,6 +40,9 @@ namespace Cyroza.Tests
 			COURSES course = NewCourse();
 			Staffman sender = NewTeacher(), reader = NewTeacher();
 			Classes from = NewClass(course, sender, 2044, 1, "9:00 AM");
+			// each teacher also has a class that has lost its syllabus, the reader's listed first: it is passed over
+			NewClassWithoutSyllabus(course, sender);
+			NewClassWithoutSyllabus(course, reader);
 			NewClass(course, reader, 2044, 1, "10:00 AM");
 			NewClass(course, reader, 2044, 1, "11:00 AM");
 			string family = Letters();
@@ -74,7 +77,7 @@ namespace Cyroza.Tests
 			Assert.Equal("Dee joins you", Get<TextBox>(read, "tb_message").Text);
 			Assert.Equal("Dee " + family, Get<ListBox>(read, "lb_attach").Items[0]);
 			// the reader has two sections of the course: the student joins the first one listed
-			Assert.Equal(((Classes)Classes.searchForTeacher(reader.generalInfo.N_GIVEN)[0]).generalInfo.CLASS_ID, Scalar("select CLASS_REF from STUDENTS_TAKE_CLASSES where STC_ID = '" + stc + "'"));
+			Assert.Equal(((Classes)Classes.searchForTeacher(reader.generalInfo.N_GIVEN)[1]).generalInfo.CLASS_ID, Scalar("select CLASS_REF from STUDENTS_TAKE_CLASSES where STC_ID = '" + stc + "'"));
 			Assert.Equal("0", Scalar("select NEW from NOTES where RECIEVER_REF = '" + reader.generalInfo.STAFFMAN + "'"));
 		}
 

@@ -73,6 +73,11 @@ namespace Cyroza.Tests
 			Classes theClass = NewClass(course, teacher, 2043, 6, "3:00 PM");
 			string family = Letters();
 			Students student = AddStudent(theClass, "Cy", family);
+			// the student also takes a class that has lost its syllabus: it is listed with no course
+			STUDENTS_TAKE_CLASSES stc = Students.generateSTUDENTS_TAKE_CLASSES();
+			stc.STWEEK_REF = Classes.getSTCRecord(student, theClass).STWEEK_REF;
+			stc.CLASS_REF = NewClassWithoutSyllabus(course, teacher).generalInfo.CLASS_ID;
+			Utility.DefaultBroker.Persist(stc);
 
 			StudentView view = new StudentView();
 			view.init(teacher, student);
@@ -81,11 +86,12 @@ namespace Cyroza.Tests
 			foreach (Control c in view.Controls)
 				if (c is ListView)
 					classes = (ListView)c;
-			Assert.Single(classes.Items);
+			Assert.Equal(2, classes.Items.Count);
 			string[] shown = new string[4];
 			for (int i = 0; i < 4; i++)
 				shown[i] = classes.Items[0].SubItems[i].Text;
 			Assert.Equal(new string[] { course.NAME, "6", "2043", "3:00 PM" }, shown);
+			Assert.Equal("", classes.Items[1].SubItems[0].Text);
 		}
 	}
 }

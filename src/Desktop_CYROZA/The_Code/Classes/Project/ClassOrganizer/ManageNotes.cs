@@ -496,7 +496,8 @@ namespace Cyroza.Forms
             foreach (Classes c in classes)
             {
                 c.pullCourseInformation();
-                lb_att_stud_class.Items.Add(c.courseInfo.NAME);
+                if (c.courseInfo != null)
+                    lb_att_stud_class.Items.Add(c.courseInfo.NAME);
             }
         }
 
@@ -513,7 +514,7 @@ namespace Cyroza.Forms
             {
                 c.pullCourseInformation();
                 c.pullTeacherInformation();
-                if (c.courseInfo.NAME == lb_att_stud_class.Items[lb_att_stud_class.SelectedIndex].ToString())
+                if (c.courseInfo != null && c.courseInfo.NAME == lb_att_stud_class.Items[lb_att_stud_class.SelectedIndex].ToString())
                 {
                     c.pullStudents();
                     for (int i = 0; i < c.students.Count; i++)
