@@ -75,7 +75,7 @@ namespace Cyroza.Tests
 			page.PrintController = new PreviewPrintController();
 			page.Print();
 
-			string[] names = Get<string[]>(dialog, "testNames");
+			string[] names = Get<string[]>(dialog, "studentNames");
 			bool[,] attendance = Get<bool[,]>(dialog, "attendance");
 			bool[] passed = Get<bool[]>(dialog, "studentsPassed");
 			int ann = Array.IndexOf(names, "Ann " + done), bob = Array.IndexOf(names, "Bob " + halfway);
@@ -108,7 +108,7 @@ namespace Cyroza.Tests
 			latePage.PrintController = new PreviewPrintController();
 			Assert.Single(Answering(delegate { latePage.Print(); }));
 			bool[,] lateDays = Get<bool[,]>(late, "attendance");
-			int annLate = Array.IndexOf(Get<string[]>(late, "testNames"), "Ann " + done);
+			int annLate = Array.IndexOf(Get<string[]>(late, "studentNames"), "Ann " + done);
 			Assert.True(lateDays[annLate, 1] && lateDays[annLate, 2] && !lateDays[annLate, 0]);
 		}
 	}

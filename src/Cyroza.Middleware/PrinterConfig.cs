@@ -26,20 +26,20 @@ namespace Cyroza.Middleware
 		public PrinterConfig( string printerName, string settings ) {
 			printerName_i = printerName;
 			string numPattern = "(-?[0-9]*\\.?[0-9]*)";
-			Match m1 = Regex.Match( settings, numPattern + "," + numPattern + "," + numPattern + "," + numPattern );
-			if( !m1.Success )
+			Match match = Regex.Match( settings, numPattern + "," + numPattern + "," + numPattern + "," + numPattern );
+			if( !match.Success )
 				MessageBox.Show( "Error, invalid printer string: \n" + settings );
 			else {
-				leftMargin = (float)Double.Parse( m1.Groups[1].ToString(), CultureInfo.InvariantCulture );
-				rightMargin = (float)Double.Parse( m1.Groups[2].ToString(), CultureInfo.InvariantCulture );
-				upperMargin = (float)Double.Parse( m1.Groups[3].ToString(), CultureInfo.InvariantCulture );
-				lowerMargin = (float)Double.Parse( m1.Groups[4].ToString(), CultureInfo.InvariantCulture );
+				leftMargin = (float)Double.Parse( match.Groups[1].ToString(), CultureInfo.InvariantCulture );
+				rightMargin = (float)Double.Parse( match.Groups[2].ToString(), CultureInfo.InvariantCulture );
+				upperMargin = (float)Double.Parse( match.Groups[3].ToString(), CultureInfo.InvariantCulture );
+				lowerMargin = (float)Double.Parse( match.Groups[4].ToString(), CultureInfo.InvariantCulture );
 			}
 		}
 
 		public void saveToDB() {
-			string[] d1 = { printerName_i };
-			LIST_SPECIAL_TAGS lst = (LIST_SPECIAL_TAGS)Utility.searchForUnique( "LIST_SPECIAL_TAGS", new string[] { "STAG_ID" }, d1, false );
+			string[] vals = { printerName_i };
+			LIST_SPECIAL_TAGS lst = (LIST_SPECIAL_TAGS)Utility.searchForUnique( "LIST_SPECIAL_TAGS", new string[] { "STAG_ID" }, vals, false );
 			if( lst == null )
 				lst = new LIST_SPECIAL_TAGS( printerName_i );
 			lst.IS_INACTIVE = Utility.serializeBoolean( false );
@@ -56,8 +56,8 @@ namespace Cyroza.Middleware
 		/// This function disables a printer from saving margin information in the DB
 		/// </summary>
 		public void disable() {
-			string[] d1 = { printerName_i };
-			LIST_SPECIAL_TAGS lst = (LIST_SPECIAL_TAGS)Utility.searchForUnique( "LIST_SPECIAL_TAGS", new string[] { "STAG_ID" }, d1, true );
+			string[] vals = { printerName_i };
+			LIST_SPECIAL_TAGS lst = (LIST_SPECIAL_TAGS)Utility.searchForUnique( "LIST_SPECIAL_TAGS", new string[] { "STAG_ID" }, vals, true );
 			if( lst == null )
 				return;
 			lst.IS_INACTIVE = Utility.serializeBoolean( true );

@@ -38,10 +38,10 @@ namespace Cyroza.Middleware
 		{
 			//create the global record object from the database
 			GLOBALS globals_tmp = new GLOBALS("");
-			string sind_stmt = "select * from GLOBALS where GLOBALS_ID LIKE '"+magicGUID+"';";
-			SqlStatement sind_stmt_exe = new SqlStatement(DefaultBroker,Gentle.Framework.StatementType.Select,globals_tmp.SessionBroker.Provider.GetSqlFactory().GetCommand(),sind_stmt,typeof(GLOBALS));
+			string sql = "select * from GLOBALS where GLOBALS_ID LIKE '"+magicGUID+"';";
+			SqlStatement stmt = new SqlStatement(DefaultBroker,Gentle.Framework.StatementType.Select,globals_tmp.SessionBroker.Provider.GetSqlFactory().GetCommand(),sql,typeof(GLOBALS));
 
-			foreach(GLOBALS curr in ObjectFactory.GetCollection(typeof(GLOBALS),sind_stmt_exe.Execute()))
+			foreach(GLOBALS curr in ObjectFactory.GetCollection(typeof(GLOBALS),stmt.Execute()))
 			{
 				if(globalRecord == null)
 					globalRecord = curr;
@@ -81,9 +81,9 @@ namespace Cyroza.Middleware
 		{
 			CLASS curr = new CLASS("");
 			ArrayList retVal = new ArrayList();
-			string sind_stmt = "select * from CLASS where IS_INACTIVE LIKE '"+serializeBoolean(false)+"';";
-			SqlStatement sind_stmt_exe = new SqlStatement(DefaultBroker,Gentle.Framework.StatementType.Select,curr.SessionBroker.Provider.GetSqlFactory().GetCommand(),sind_stmt,typeof(CLASS));
-			foreach(CLASS curr_obj in ObjectFactory.GetCollection(typeof(CLASS),sind_stmt_exe.Execute()))
+			string sql = "select * from CLASS where IS_INACTIVE LIKE '"+serializeBoolean(false)+"';";
+			SqlStatement stmt = new SqlStatement(DefaultBroker,Gentle.Framework.StatementType.Select,curr.SessionBroker.Provider.GetSqlFactory().GetCommand(),sql,typeof(CLASS));
+			foreach(CLASS curr_obj in ObjectFactory.GetCollection(typeof(CLASS),stmt.Execute()))
 			{
 				if(!retVal.Contains(curr_obj.C_WEEK.ToString()))
 					retVal.Add(curr_obj.C_WEEK.ToString());
@@ -96,9 +96,9 @@ namespace Cyroza.Middleware
 		{
 			CLASS curr = new CLASS("");
 			ArrayList retVal = new ArrayList();
-			string sind_stmt = "select * from CLASS where IS_INACTIVE LIKE '"+serializeBoolean(false)+"';";
-			SqlStatement sind_stmt_exe = new SqlStatement(DefaultBroker,Gentle.Framework.StatementType.Select,curr.SessionBroker.Provider.GetSqlFactory().GetCommand(),sind_stmt,typeof(CLASS));
-			foreach(CLASS curr_obj in ObjectFactory.GetCollection(typeof(CLASS),sind_stmt_exe.Execute()))
+			string sql = "select * from CLASS where IS_INACTIVE LIKE '"+serializeBoolean(false)+"';";
+			SqlStatement stmt = new SqlStatement(DefaultBroker,Gentle.Framework.StatementType.Select,curr.SessionBroker.Provider.GetSqlFactory().GetCommand(),sql,typeof(CLASS));
+			foreach(CLASS curr_obj in ObjectFactory.GetCollection(typeof(CLASS),stmt.Execute()))
 			{
 				if(!retVal.Contains(curr_obj.C_YEAR.ToString()))
 					retVal.Add(curr_obj.C_YEAR.ToString());
@@ -111,10 +111,10 @@ namespace Cyroza.Middleware
 		{
 			CLASS_TEACHER curr = new CLASS_TEACHER("");
 			ArrayList retVal = new ArrayList();
-			string sind_stmt = "select * from CLASS_TEACHER where IS_INACTIVE LIKE '"+serializeBoolean(false)+"';";
-			SqlStatement sind_stmt_exe = new SqlStatement(DefaultBroker,Gentle.Framework.StatementType.Select,curr.SessionBroker.Provider.GetSqlFactory().GetCommand(),sind_stmt,typeof(CLASS_TEACHER));
+			string sql = "select * from CLASS_TEACHER where IS_INACTIVE LIKE '"+serializeBoolean(false)+"';";
+			SqlStatement stmt = new SqlStatement(DefaultBroker,Gentle.Framework.StatementType.Select,curr.SessionBroker.Provider.GetSqlFactory().GetCommand(),sql,typeof(CLASS_TEACHER));
 			string toAdd;
-			foreach(CLASS_TEACHER curr_obj in ObjectFactory.GetCollection(typeof(CLASS_TEACHER),sind_stmt_exe.Execute()))
+			foreach(CLASS_TEACHER curr_obj in ObjectFactory.GetCollection(typeof(CLASS_TEACHER),stmt.Execute()))
 			{
 				if(isVoid(curr_obj.TEACHER_REF))
 					continue;
@@ -130,9 +130,9 @@ namespace Cyroza.Middleware
 		{
 			COURSES curr = new COURSES("");
 			ArrayList retVal = new ArrayList();
-			string sind_stmt = "select * from COURSES where IS_INACTIVE LIKE '"+serializeBoolean(false)+"';";
-			SqlStatement sind_stmt_exe = new SqlStatement(DefaultBroker,Gentle.Framework.StatementType.Select,curr.SessionBroker.Provider.GetSqlFactory().GetCommand(),sind_stmt,typeof(COURSES));
-			foreach(COURSES curr_obj in ObjectFactory.GetCollection(typeof(COURSES),sind_stmt_exe.Execute()))
+			string sql = "select * from COURSES where IS_INACTIVE LIKE '"+serializeBoolean(false)+"';";
+			SqlStatement stmt = new SqlStatement(DefaultBroker,Gentle.Framework.StatementType.Select,curr.SessionBroker.Provider.GetSqlFactory().GetCommand(),sql,typeof(COURSES));
+			foreach(COURSES curr_obj in ObjectFactory.GetCollection(typeof(COURSES),stmt.Execute()))
 			{
 				if(!retVal.Contains(curr_obj.NAME))
 					retVal.Add(curr_obj.NAME);
@@ -145,9 +145,9 @@ namespace Cyroza.Middleware
 		{
 			CLASS curr = new CLASS("");
 			ArrayList retVal = new ArrayList();
-			string sind_stmt = "select * from CLASS where IS_INACTIVE LIKE '"+serializeBoolean(false)+"';";
-			SqlStatement sind_stmt_exe = new SqlStatement(DefaultBroker,Gentle.Framework.StatementType.Select,curr.SessionBroker.Provider.GetSqlFactory().GetCommand(),sind_stmt,typeof(CLASS));
-			foreach(CLASS curr_obj in ObjectFactory.GetCollection(typeof(CLASS),sind_stmt_exe.Execute()))
+			string sql = "select * from CLASS where IS_INACTIVE LIKE '"+serializeBoolean(false)+"';";
+			SqlStatement stmt = new SqlStatement(DefaultBroker,Gentle.Framework.StatementType.Select,curr.SessionBroker.Provider.GetSqlFactory().GetCommand(),sql,typeof(CLASS));
+			foreach(CLASS curr_obj in ObjectFactory.GetCollection(typeof(CLASS),stmt.Execute()))
 			{
 				if(!retVal.Contains(curr_obj.TIMESLOT))
 					retVal.Add(curr_obj.TIMESLOT);
@@ -222,27 +222,27 @@ namespace Cyroza.Middleware
 		public static IList searchForMultiple(string tableName, string [] fields, string [] vals, bool getOnlyActive)
 		{
 			Type tableType = Type.GetType("Cyroza.Database."+tableName);
-			ConstructorInfo this_info = null;
-			Type [] tmp_const_list = null;
-			Persistent prim_task = null;
+			ConstructorInfo ctorInfo = null;
+			Type [] ctorParamTypes = null;
+			Persistent blankItem = null;
 			object [] twoParamConstArgs = new object [2]{"",""};
 			object [] oneParamConstArgs = new object [1]{""};
 			object [] zeroParamConstArgs = new object [0]{};
-			tmp_const_list = new Type [2]{typeof(string),typeof(string)};
-			this_info = tableType.GetConstructor(tmp_const_list);
-			if(this_info != null)
-				prim_task = (Persistent)this_info.Invoke(twoParamConstArgs);
+			ctorParamTypes = new Type [2]{typeof(string),typeof(string)};
+			ctorInfo = tableType.GetConstructor(ctorParamTypes);
+			if(ctorInfo != null)
+				blankItem = (Persistent)ctorInfo.Invoke(twoParamConstArgs);
 			else
 			{
-				tmp_const_list = new Type [1]{typeof(string)};
-				this_info = tableType.GetConstructor(tmp_const_list);
-				if(this_info != null)
-					prim_task = (Persistent)this_info.Invoke(oneParamConstArgs);
+				ctorParamTypes = new Type [1]{typeof(string)};
+				ctorInfo = tableType.GetConstructor(ctorParamTypes);
+				if(ctorInfo != null)
+					blankItem = (Persistent)ctorInfo.Invoke(oneParamConstArgs);
 				else
 				{
-					this_info = tableType.GetConstructor(Type.EmptyTypes);
-					if(this_info != null)
-						prim_task = (Persistent)this_info.Invoke(zeroParamConstArgs);
+					ctorInfo = tableType.GetConstructor(Type.EmptyTypes);
+					if(ctorInfo != null)
+						blankItem = (Persistent)ctorInfo.Invoke(zeroParamConstArgs);
 					else
 					{
 						MessageBox.Show("Error! No constructor exists for the type \""+tableName+"\" that takes 2, 1, or zero strings as parameters");
@@ -263,7 +263,7 @@ namespace Cyroza.Middleware
 			if(getOnlyActive)
 				lookupStmt += whereOrAnd+" IS_INACTIVE like '"+serializeBoolean(false)+"' ";
 			lookupStmt += ";";
-			SqlStatement stmt = new SqlStatement(DefaultBroker,Gentle.Framework.StatementType.Select,prim_task.SessionBroker.Provider.GetSqlFactory().GetCommand(),lookupStmt,tableType);
+			SqlStatement stmt = new SqlStatement(DefaultBroker,Gentle.Framework.StatementType.Select,blankItem.SessionBroker.Provider.GetSqlFactory().GetCommand(),lookupStmt,tableType);
 			return ObjectFactory.GetCollection(tableType,stmt.Execute());
 		}
 
@@ -298,7 +298,7 @@ namespace Cyroza.Middleware
 
 			float topY = 0, botY = 0;
 
-			float r1_dif = 1.12f*g.MeasureString("Gy",bold10).Height;
+			float tableRowHeight = 1.12f*g.MeasureString("Gy",bold10).Height;
 			float numberColWidth = g.MeasureString(new String('8',studentNames.Length.ToString().Length)+".",bold10).Width;
 
 			string label_badgeName = "BADGE: "+badgeName;
@@ -312,7 +312,7 @@ namespace Cyroza.Middleware
 
 			/*title*/
 			float heightOfTitle;
-			heightOfTitle = g.MeasureString("Pinecrest Summer Camp", new Font("Script MT Bold",26)).Height+0;
+			heightOfTitle = g.MeasureString("Pinecrest Summer Camp", new Font("Script MT Bold",26)).Height;
 			SizeF sizeOfTitle2 = g.MeasureString("Merit Badge Roster", new Font("Arial",16,FontStyle.Bold));
 
 			float t1TopY = margins.Top + (0.2f)*heightOfTitle;
@@ -325,16 +325,15 @@ namespace Cyroza.Middleware
 			g.DrawString("Pinecrest Summer Camp", new Font("Script MT Bold",26), Brushes.Black, new PointF(t1LeftX,t1TopY));
 			g.DrawString("Merit Badge Roster", new Font("Arial",16,FontStyle.Bold), Brushes.Black, new PointF(t2LeftX,tTopY));
 
-			float rowHeight = g.MeasureString("BADGE",bold10).Height+0;
+			float rowHeight = g.MeasureString("BADGE",bold10).Height;
 			botY = margins.Bottom - 5.5f*rowHeight;
-			float senY = botY+2.0f*rowHeight;
-			float eigY = senY + 2.5f*rowHeight;
+			float labelRow1Y = botY+2.0f*rowHeight;
+			float labelRow2Y = labelRow1Y + 2.5f*rowHeight;
 
 			float labelsLeftX = numberColWidth+margins.Left;
-			float aByP1 = margins.Right - g.MeasureString(label_numpass,dataRegular).Width;
-			float aByP2 = margins.Right - g.MeasureString(label_numpart,dataRegular).Width;
-			float aByP = System.Math.Min(aByP1,aByP2);
-			float rightmostValue = aByP;
+			float passLabelX = margins.Right - g.MeasureString(label_numpass,dataRegular).Width;
+			float partLabelX = margins.Right - g.MeasureString(label_numpart,dataRegular).Width;
+			float rightmostValue = System.Math.Min(passLabelX,partLabelX);
 			float dataValuePlaceX = System.Math.Max(g.MeasureString(label_pagenums,dataRegular).Width,g.MeasureString(label_timeslot,dataRegular).Width);
 			float dataLabelPlaceX = System.Math.Max(g.MeasureString(label_weeknum,dataRegular).Width,g.MeasureString(label_yearnum,dataRegular).Width);
 			float availableWidth = rightmostValue-labelsLeftX-dataValuePlaceX-dataLabelPlaceX;
@@ -342,16 +341,16 @@ namespace Cyroza.Middleware
 			float thirdColLeftX = secondColLeftX+dataLabelPlaceX+.2f*availableWidth;
 
 			/*labels*/
-			g.DrawString(label_badgeName,bold10,Brushes.Black,labelsLeftX,senY);
-			g.DrawString(label_instructorName,bold10,Brushes.Black,labelsLeftX,eigY);
+			g.DrawString(label_badgeName,bold10,Brushes.Black,labelsLeftX,labelRow1Y);
+			g.DrawString(label_instructorName,bold10,Brushes.Black,labelsLeftX,labelRow2Y);
 			
 			/*data*/
-			g.DrawString(label_pagenums,bold10,Brushes.Black,secondColLeftX,senY);
-			g.DrawString(label_timeslot,bold10,Brushes.Black,secondColLeftX,eigY);
-			g.DrawString(label_weeknum,bold10,Brushes.Black,thirdColLeftX,senY);
-			g.DrawString(label_yearnum,bold10,Brushes.Black,thirdColLeftX,eigY);
-			g.DrawString(label_numpass,bold10,Brushes.Black,aByP1,senY);
-			g.DrawString(label_numpart,bold10,Brushes.Black,aByP2,eigY);
+			g.DrawString(label_pagenums,bold10,Brushes.Black,secondColLeftX,labelRow1Y);
+			g.DrawString(label_timeslot,bold10,Brushes.Black,secondColLeftX,labelRow2Y);
+			g.DrawString(label_weeknum,bold10,Brushes.Black,thirdColLeftX,labelRow1Y);
+			g.DrawString(label_yearnum,bold10,Brushes.Black,thirdColLeftX,labelRow2Y);
+			g.DrawString(label_numpass,bold10,Brushes.Black,passLabelX,labelRow1Y);
+			g.DrawString(label_numpart,bold10,Brushes.Black,partLabelX,labelRow2Y);
 
 			/*time to define visual elements of report*/
 			Pen plainblack1 = new Pen(Brushes.Black, 1.0F);
@@ -371,7 +370,7 @@ namespace Cyroza.Middleware
 			float campsiteColEnd = campsiteColTitleWidth+nameColEnd;
 
 			//req width dependencies
-			float reqWidths = System.Math.Max(r1_dif,g.MeasureString(longestReqName,bold10).Width);
+			float reqWidths = System.Math.Max(tableRowHeight,g.MeasureString(longestReqName,bold10).Width);
 			float [] reqLeftsX = new float [5];
 			for(int i=0;i<5;i++)
 				reqLeftsX[i] = campsiteColEnd+reqWidths*i;
@@ -383,39 +382,39 @@ namespace Cyroza.Middleware
 			passWidth = System.Math.Max(passWidth,g.MeasureString("Part."+new String('_',space_size),bold10).Width);
 			int numberOfReqCols = (int)((margins.Right-2.0f*passWidth-rightmostReqX)/reqWidths);
 			passWidth = (margins.Right-(numberOfReqCols*reqWidths+rightmostReqX))/2;
-			float partWidth = margins.Right - passWidth;
-			float passEnd = partWidth - passWidth;
+			float partLeftX = margins.Right - passWidth;
+			float passLeftX = partLeftX - passWidth;
 
 			/*shadows*/
 			//horizontal (by row)
-			g.FillRectangle(Brushes.Gray,(float)margins.Left,topY+r1_dif,labelsLeftX-margins.Left,r1_dif);
-			g.FillRectangle(Brushes.Gray,labelsLeftX,topY+r1_dif,nameColEnd-labelsLeftX,r1_dif);
-			g.FillRectangle(Brushes.Gray,nameColEnd,topY+r1_dif,campsiteColEnd-nameColEnd,r1_dif);
-			g.FillRectangle(Brushes.Gray,passEnd,topY+r1_dif,partWidth-passEnd,r1_dif);
-			g.FillRectangle(Brushes.Gray,partWidth,topY+r1_dif,margins.Right-partWidth,r1_dif);
+			g.FillRectangle(Brushes.Gray,margins.Left,topY+tableRowHeight,labelsLeftX-margins.Left,tableRowHeight);
+			g.FillRectangle(Brushes.Gray,labelsLeftX,topY+tableRowHeight,nameColEnd-labelsLeftX,tableRowHeight);
+			g.FillRectangle(Brushes.Gray,nameColEnd,topY+tableRowHeight,campsiteColEnd-nameColEnd,tableRowHeight);
+			g.FillRectangle(Brushes.Gray,passLeftX,topY+tableRowHeight,partLeftX-passLeftX,tableRowHeight);
+			g.FillRectangle(Brushes.Gray,partLeftX,topY+tableRowHeight,margins.Right-partLeftX,tableRowHeight);
 			int daysToPrint = System.Math.Min(firstDay,5);
 			if (daysToPrint != 0)
-				g.FillRectangle(Brushes.Gray,campsiteColEnd,topY+(2f*r1_dif),daysToPrint*reqWidths,studentNames.Length*r1_dif);
+				g.FillRectangle(Brushes.Gray,campsiteColEnd,topY+(2f*tableRowHeight),daysToPrint*reqWidths,studentNames.Length*tableRowHeight);
 
 			/*first row titles*/
-			g.DrawString("Name",bold10,Brushes.Black,new PointF(labelsLeftX,topY+r1_dif-g.MeasureString("Name",dataRegular).Height));//offset because of bold
-			drawCenteredString(g,"Site",bold10,nameColEnd,campsiteColEnd,topY,r1_dif);
-			drawCenteredString(g,"ATTENDANCE",bold10,campsiteColEnd,rightmostReqX,topY,r1_dif);
-			drawCenteredString(g,"REQUIREMENTS",bold10,rightmostReqX,passEnd,topY,r1_dif);
-			drawCenteredString(g,"Pass",bold10,passEnd,partWidth,topY,r1_dif);
-			drawCenteredString(g,"Part.",bold10,partWidth,margins.Right,topY,r1_dif);
+			g.DrawString("Name",bold10,Brushes.Black,new PointF(labelsLeftX,topY+tableRowHeight-g.MeasureString("Name",dataRegular).Height));//offset because of bold
+			drawCenteredString(g,"Site",bold10,nameColEnd,campsiteColEnd,topY,tableRowHeight);
+			drawCenteredString(g,"ATTENDANCE",bold10,campsiteColEnd,rightmostReqX,topY,tableRowHeight);
+			drawCenteredString(g,"REQUIREMENTS",bold10,rightmostReqX,passLeftX,topY,tableRowHeight);
+			drawCenteredString(g,"Pass",bold10,passLeftX,partLeftX,topY,tableRowHeight);
+			drawCenteredString(g,"Part.",bold10,partLeftX,margins.Right,topY,tableRowHeight);
 
 			g.DrawLine(plainblack1,margins.Left,topY,margins.Left+margins.Width,topY);
 
-			topY += r1_dif;
+			topY += tableRowHeight;
 			g.DrawLine(plainblack1,margins.Left,topY,margins.Left+margins.Width,topY);
-			topY += r1_dif;
+			topY += tableRowHeight;
 			g.DrawLine(plainblack1,margins.Left,topY,margins.Left+margins.Width,topY);
 
-			int numberOfEntries = (int)((botY-topY)/r1_dif);
-			float rowHeightData = (topY+(numberOfEntries*r1_dif));
-			float topOfBoxY = topY - r1_dif;
-			float secondOfBoxY = topOfBoxY-r1_dif;
+			int numberOfEntries = (int)((botY-topY)/tableRowHeight);
+			float tableBottomY = (topY+(numberOfEntries*tableRowHeight));
+			float secondRowTopY = topY - tableRowHeight;
+			float firstRowTopY = secondRowTopY-tableRowHeight;
 
 			int numberOfReqs = System.Math.Min(numberOfReqCols,requirementNames.Length);
 			for(int i=0;i<numberOfReqCols;i++)
@@ -423,7 +422,7 @@ namespace Cyroza.Middleware
 				float reqPlaceX = rightmostReqX+i*reqWidths;
 				
 				//draw lines the lengths of the whole table
-				g.DrawLine(plainblack1,reqPlaceX,topOfBoxY,reqPlaceX,rowHeightData);
+				g.DrawLine(plainblack1,reqPlaceX,secondRowTopY,reqPlaceX,tableBottomY);
 
 				//print requirement #
 				if(i<numberOfReqs)
@@ -436,40 +435,40 @@ namespace Cyroza.Middleware
 				}
 			}
 
-			g.DrawLine(plainblack1,margins.Left,secondOfBoxY,margins.Left,rowHeightData);
-			g.DrawLine(plainblack1,margins.Right,secondOfBoxY,margins.Right,rowHeightData);
-			g.DrawLine(plainblack1,labelsLeftX,secondOfBoxY,labelsLeftX,rowHeightData);
-			g.DrawLine(plainblack1,nameColEnd,secondOfBoxY,nameColEnd,rowHeightData);
+			g.DrawLine(plainblack1,margins.Left,firstRowTopY,margins.Left,tableBottomY);
+			g.DrawLine(plainblack1,margins.Right,firstRowTopY,margins.Right,tableBottomY);
+			g.DrawLine(plainblack1,labelsLeftX,firstRowTopY,labelsLeftX,tableBottomY);
+			g.DrawLine(plainblack1,nameColEnd,firstRowTopY,nameColEnd,tableBottomY);
 			for(int i=0;i<5;i++)
 			{
-				float y_loc = topOfBoxY+r1_dif-g.MeasureString(DayInitials[i]+"",dataRegular).Height;
+				float y_loc = secondRowTopY+tableRowHeight-g.MeasureString(DayInitials[i],dataRegular).Height;
 				if(i==0)
-					g.DrawLine(plainblack1,reqLeftsX[i],secondOfBoxY,reqLeftsX[i],rowHeightData);
+					g.DrawLine(plainblack1,reqLeftsX[i],firstRowTopY,reqLeftsX[i],tableBottomY);
 				else
-					g.DrawLine(plainblack1,reqLeftsX[i],topOfBoxY,reqLeftsX[i],rowHeightData);
-				drawCenteredString(g,DayInitials[i]+"",dataRegular, reqLeftsX[i],reqLeftsX[i]+reqWidths,y_loc);
-				g.DrawLine(plainblack1,reqLeftsX[i],topOfBoxY,reqLeftsX[i],rowHeightData);
+					g.DrawLine(plainblack1,reqLeftsX[i],secondRowTopY,reqLeftsX[i],tableBottomY);
+				drawCenteredString(g,DayInitials[i],dataRegular, reqLeftsX[i],reqLeftsX[i]+reqWidths,y_loc);
+				g.DrawLine(plainblack1,reqLeftsX[i],secondRowTopY,reqLeftsX[i],tableBottomY);
 			}
-			g.DrawLine(new Pen(Brushes.Black, 2.0F),rightmostReqX,secondOfBoxY,rightmostReqX,rowHeightData);
-			g.DrawLine(plainblack1,passEnd,secondOfBoxY,passEnd,rowHeightData);
-			g.DrawLine(plainblack1,partWidth,secondOfBoxY,partWidth,rowHeightData);
+			g.DrawLine(new Pen(Brushes.Black, 2.0F),rightmostReqX,firstRowTopY,rightmostReqX,tableBottomY);
+			g.DrawLine(plainblack1,passLeftX,firstRowTopY,passLeftX,tableBottomY);
+			g.DrawLine(plainblack1,partLeftX,firstRowTopY,partLeftX,tableBottomY);
 
 			/*second row labels*/
 			int numberOfStudents = System.Math.Min(numberOfEntries,studentNames.Length); 
 			for(int i=0;i<=numberOfEntries;i++)
 			{
-				float y_loc = topY+i*r1_dif;
+				float y_loc = topY+i*tableRowHeight;
 				g.DrawLine(plainblack1,margins.Left,y_loc,margins.Left+margins.Width,y_loc);
 
 				if(i<numberOfStudents)
 				{
 					string currLabel = (i+1)+".";
 					SizeF currDims = g.MeasureString(currLabel,dataRegular,int.MaxValue);
-					float labelYStart = y_loc + r1_dif-currDims.Height;
+					float labelYStart = y_loc + tableRowHeight-currDims.Height;
 					g.DrawString(currLabel,dataRegular,Brushes.Black,new PointF(labelsLeftX-currDims.Width,labelYStart));
 					g.DrawString(studentNames[i],dataRegular,Brushes.Black,new PointF(labelsLeftX,labelYStart));
 					drawCenteredString(g,campsiteNames[i],dataRegular,nameColEnd,campsiteColEnd,labelYStart);
-					SizeF boxSize = new SizeF(reqWidths,r1_dif);
+					SizeF boxSize = new SizeF(reqWidths,tableRowHeight);
 					for(int j=0;j<5;j++)
 					{
 						if(j<firstDay) continue;
@@ -479,10 +478,10 @@ namespace Cyroza.Middleware
 					for(int j=0;j<numberOfReqs;j++)
 						if(reqsDone[i,j])
 							drawCross(g,plainblack1,rightmostReqX+(j*reqWidths),y_loc,boxSize);					
-					float passSpecificLoc = partWidth;
+					float passSpecificLoc = partLeftX;
 					if(passes[i])
-						passSpecificLoc = passEnd;
-					drawCross(g,plainblack1,passSpecificLoc,y_loc,new SizeF(passWidth,r1_dif));
+						passSpecificLoc = passLeftX;
+					drawCross(g,plainblack1,passSpecificLoc,y_loc,new SizeF(passWidth,tableRowHeight));
 				}
 			}
 		}

@@ -26,7 +26,7 @@ namespace Cyroza.Forms
         private Classes currClass;
         private ArrayList studentRecords;
         private bool recompute = false;
-        private string[] testNames, csNames;
+        private string[] studentNames, campsiteNames;
         private bool[,] attendance;
         private string[] reqNames;
         private bool[,] passedReqs;
@@ -40,7 +40,7 @@ namespace Cyroza.Forms
         /// =========================================
         private System.Windows.Forms.Button btnPrint;
         private System.Windows.Forms.Button btnPreview;
-        private System.Windows.Forms.Label hackaHacka;
+        private System.Windows.Forms.Label lblDivider;
         private System.Windows.Forms.Label lblPrintConfig;
         private System.Windows.Forms.ComboBox cbCurrPrinterConfig;
         private System.Windows.Forms.Button btnExtraDetails;
@@ -114,11 +114,10 @@ namespace Cyroza.Forms
             cfgdPrinters = new ArrayList();
             lbCurrPrinters.Items.Clear();
 
-            string searchTableName = "LIST_SPECIAL_TAGS";
             IEnumerable multiResults =
-                (IEnumerable)Utility.searchForMultiple(searchTableName,
-                new string[] { },  // fields to be omitted
-                new string[] { }, // fields to be bounded
+                Utility.searchForMultiple("LIST_SPECIAL_TAGS",
+                new string[] { },  // no fields
+                new string[] { }, // no values
                 true); //look only in active records.
             PrinterConfig nextPrinter = null;
             foreach (LIST_SPECIAL_TAGS currSTag in multiResults)
@@ -244,7 +243,7 @@ namespace Cyroza.Forms
             this.btnPreview = new System.Windows.Forms.Button();
             this.lblPrintConfig = new System.Windows.Forms.Label();
             this.cbCurrPrinterConfig = new System.Windows.Forms.ComboBox();
-            this.hackaHacka = new System.Windows.Forms.Label();
+            this.lblDivider = new System.Windows.Forms.Label();
             this.btnExtraDetails = new System.Windows.Forms.Button();
             this.gbNoPrintersCfgd = new System.Windows.Forms.GroupBox();
             this.lblNoPrinters3 = new System.Windows.Forms.Label();
@@ -310,14 +309,14 @@ namespace Cyroza.Forms
             this.cbCurrPrinterConfig.TabIndex = 3;
             this.cbCurrPrinterConfig.Text = "Please select";
             // 
-            // hackaHacka
+            // lblDivider
             // 
-            this.hackaHacka.Location = new System.Drawing.Point(-8, 144);
-            this.hackaHacka.Name = "hackaHacka";
-            this.hackaHacka.Size = new System.Drawing.Size(360, 4);
-            this.hackaHacka.TabIndex = 4;
-            this.hackaHacka.Text = "________________________________________________________";
-            this.hackaHacka.TextAlign = System.Drawing.ContentAlignment.BottomLeft;
+            this.lblDivider.Location = new System.Drawing.Point(-8, 144);
+            this.lblDivider.Name = "lblDivider";
+            this.lblDivider.Size = new System.Drawing.Size(360, 4);
+            this.lblDivider.TabIndex = 4;
+            this.lblDivider.Text = "________________________________________________________";
+            this.lblDivider.TextAlign = System.Drawing.ContentAlignment.BottomLeft;
             // 
             // btnExtraDetails
             // 
@@ -580,7 +579,7 @@ namespace Cyroza.Forms
             this.Controls.Add(this.lbCurrPrinters);
             this.Controls.Add(this.lblCurrPrinters);
             this.Controls.Add(this.btnExtraDetails);
-            this.Controls.Add(this.hackaHacka);
+            this.Controls.Add(this.lblDivider);
             this.Controls.Add(this.cbCurrPrinterConfig);
             this.Controls.Add(this.lblPrintConfig);
             this.Controls.Add(this.btnPreview);
@@ -781,8 +780,8 @@ namespace Cyroza.Forms
                 recompute = false;
 
                 int n = studentRecords.Count;
-                testNames = new string[n];
-                csNames = new string[n];
+                studentNames = new string[n];
+                campsiteNames = new string[n];
                 attendance = new bool[n, 5];
                 // Make requirement names
                 ArrayList reqs = WorkRecord.getPrintables(currClass.currBadge, studentRecords);
@@ -814,16 +813,15 @@ namespace Cyroza.Forms
                     StudentInClass currSIC = (StudentInClass)studentRecords[i];
 
                     StudentInClass.StudentRow student = currSIC.getStudentRow();
-                    testNames[i] = student.name;
-                    csNames[i] = student.site;
+                    studentNames[i] = student.name;
+                    campsiteNames[i] = student.site;
 
                     for (int j = 0; j < 5; j++)
                         attendance[i, j] = false;
                     Match m;
                     for (m = Regex.Match(student.days, @"[1-5] "); m.Success; m = m.NextMatch())
                     {
-                        int toMark = 0;
-                        toMark = Int32.Parse(m.Value.Trim()) - 1 + firstDay;
+                        int toMark = Int32.Parse(m.Value.Trim()) - 1 + firstDay;
                         if (toMark > 4)
                             MessageBox.Show("Invalid day: " + (toMark - firstDay) + "\n" +
                                 "...when combined with starting day: " + Utility.LongDayInitials[firstDay]);
@@ -857,7 +855,7 @@ namespace Cyroza.Forms
 
             // Do the actual printing
             Utility.printRoster(e.Graphics, e.MarginBounds,
-                testNames, csNames, attendance, passedReqs, studentsPassed,
+                studentNames, campsiteNames, attendance, passedReqs, studentsPassed,
                 // [0,_] is first column, [1,_] is second column, etc.
                 reqNames,
                 currClass.courseInfo.NAME,
