@@ -46,10 +46,10 @@ namespace Cyroza.Middleware {
 			attendance_items = new ArrayList();
 			try {
 				STUDENT_ATTENDANCE att = new STUDENT_ATTENDANCE("");
-				string sqlS =  "select * from STUDENT_ATTENDANCE where STC_REF LIKE '" + escapeSqlLiteral(item.STC_ID) 
+				string sql =  "select * from STUDENT_ATTENDANCE where STC_REF LIKE '" + escapeSqlLiteral(item.STC_ID) 
 					+ "' and IS_INACTIVE LIKE '" + escapeSqlLiteral(Utility.serializeBoolean(false)) + "';";
 				SqlStatement stmt = new SqlStatement(Utility.DefaultBroker, StatementType.Select,
-					att.SessionBroker.Provider.GetSqlFactory().GetCommand(), sqlS, typeof(STUDENT_ATTENDANCE));
+					att.SessionBroker.Provider.GetSqlFactory().GetCommand(), sql, typeof(STUDENT_ATTENDANCE));
 
 				foreach(STUDENT_ATTENDANCE item_att in ObjectFactory.GetCollection(typeof(STUDENT_ATTENDANCE),stmt.Execute()))
 					attendance_items.Add(item_att);

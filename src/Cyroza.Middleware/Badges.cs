@@ -14,9 +14,9 @@ namespace Cyroza.Middleware {
             ArrayList arr = new ArrayList();
 
 			try {
-				IList courses = Utility.DefaultBroker.RetrieveList(typeof(Cyroza.Database.BADGES)); 
+				IList badges = Utility.DefaultBroker.RetrieveList(typeof(Cyroza.Database.BADGES)); 
 
-				foreach(BADGES item in courses)
+				foreach(BADGES item in badges)
 					arr.Add(item);
 			}
 			catch(Exception e) {
@@ -36,13 +36,11 @@ namespace Cyroza.Middleware {
         }
 
         public static BADGES getBadgeByName(string name) {
-            IList l = Utility.DefaultBroker.RetrieveList(typeof(BADGES));
-            foreach(BADGES c in l)
-                if(c.NAME == name)
-                    return c;
-
-            BADGES freshBadge = Badges.generateBadge();
-            return freshBadge;
+            IList badges = Utility.DefaultBroker.RetrieveList(typeof(BADGES));
+            foreach(BADGES badge in badges)
+                if(badge.NAME == name)
+                    return badge;
+            return Badges.generateBadge();
         }
     }
 }

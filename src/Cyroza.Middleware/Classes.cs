@@ -201,13 +201,12 @@ namespace Cyroza.Middleware {
 		}
 
       	public static Classes GetClass(string classID) {
-         	Database.CLASS blankItem = Database.CLASS.Retrieve(classID);
-         	return new Classes(blankItem);
+         	Database.CLASS classItem = Database.CLASS.Retrieve(classID);
+         	return new Classes(classItem);
       	}
 
 		public static string getCourseRefByName(string name) {
-			IList courses = new ArrayList();
-			courses = getAllCourses();
+			IList courses = getAllCourses();
 
 			foreach (Database.COURSES theCourse in courses) {
 				if (theCourse.NAME == name)
@@ -356,7 +355,6 @@ namespace Cyroza.Middleware {
 		/// <summary> Queries the database for all courses containing the guid's corresponding syllabus in their syllabus reference colummn. Populates the courseInfo, associated with the course table.</summary>
 		public void pullCourseInformation() {
 			Database.SYLLABUS blankItem = new Database.SYLLABUS("");
-			ArrayList tempList = new ArrayList();
 			String sql = "select * from SYLLABUS where SYLLABUS_ID LIKE '" + escapeSql(generalInfo.SYLLABUS_REF) + "' and IS_INACTIVE LIKE '" + Utility.serializeBoolean(false) + "';";
 			SqlStatement stmt = new SqlStatement(Utility.DefaultBroker, StatementType.Select, blankItem.SessionBroker.Provider.GetSqlFactory().GetCommand(), sql, typeof(Database.SYLLABUS));
 		
@@ -371,7 +369,6 @@ namespace Cyroza.Middleware {
 			#region course
 
 			Database.COURSES blankItem2 = new Database.COURSES("");
-			tempList = new ArrayList();
 			String sql2 = "select * from COURSES where COURSE_ID LIKE '" + escapeSql(syllabusInfo.COURSE_ID) + "' and IS_INACTIVE LIKE '" + Utility.serializeBoolean(false) + "';";
 			SqlStatement stmt2 = new SqlStatement(Utility.DefaultBroker, StatementType.Select, blankItem2.SessionBroker.Provider.GetSqlFactory().GetCommand(), sql2, typeof(Database.COURSES));
 		
@@ -384,9 +381,9 @@ namespace Cyroza.Middleware {
 			#endregion
 			#region badge
 
-			String[] proxyBadge = new String[1]{"BADGE_ID"};
-			String[] proxyBadgeVal = new String[1]{courseInfo.BADGE_REF};
-			badgeInfo = (Database.BADGES)Utility.searchForUnique("BADGES", proxyBadge, proxyBadgeVal, true);
+			String[] badgeFields = new String[1]{"BADGE_ID"};
+			String[] badgeVals = new String[1]{courseInfo.BADGE_REF};
+			badgeInfo = (Database.BADGES)Utility.searchForUnique("BADGES", badgeFields, badgeVals, true);
 																			
 			#endregion
 
@@ -538,10 +535,9 @@ namespace Cyroza.Middleware {
 		}
 
 		public void pullStudents () {
-			ArrayList enrolled = new ArrayList();
 			students = new ArrayList();
 			
-			enrolled = Students.getAllStudents(this);
+			ArrayList enrolled = Students.getAllStudents(this);
 			foreach (Students learner in enrolled)
 				students.Add(learner);
 		}

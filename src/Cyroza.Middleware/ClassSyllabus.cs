@@ -128,7 +128,7 @@ namespace Cyroza.Middleware
 		/// <param name="listOfReqs">String of comma delimited, fully qualified names for the requirements of a given day</param>
 		/// <param name="day">int of CLASS.DAYS</param>
 		/// <param name="currBadge">BADGES object to refrence regarding the given listOfReqs names (fully qualified names)</param>
-		public void setDailyRequirementsAndSave(string listOfReqs, int day, BADGES currBadge, ref ArrayList reqirementsNotMet) {			
+		public void setDailyRequirementsAndSave(string listOfReqs, int day, BADGES currBadge, ref ArrayList requirementsNotMet) {			
 			if( listOfReqs.Length == 0 && !dailyReqs.ContainsKey( day ) ) return;
 			if( !dailyReqs.ContainsKey( day ) ) dailyReqs.Add( day, new ArrayList() );
 			ArrayList currReqs = (ArrayList)dailyReqs[day];
@@ -142,12 +142,12 @@ namespace Cyroza.Middleware
 			ArrayList add = new ArrayList();
 			Match m = Regex.Match( listOfReqs, Utility.RegexSyllabusItems );
 			while( m.Success ) {
-				REQUIREMENTS cTest = WorkRecord.getRequirementFromFullyQualName( m.Groups[1].ToString(), currBadge );
-				if( cTest != null )
-					add.Add( cTest );
-				foreach( REQUIREMENTS notMet in reqirementsNotMet )
-					if( cTest != null && notMet.REQUIREMENT_ID == cTest.REQUIREMENT_ID ) {
-						reqirementsNotMet.Remove( notMet );
+				REQUIREMENTS foundReq = WorkRecord.getRequirementFromFullyQualName( m.Groups[1].ToString(), currBadge );
+				if( foundReq != null )
+					add.Add( foundReq );
+				foreach( REQUIREMENTS notMet in requirementsNotMet )
+					if( foundReq != null && notMet.REQUIREMENT_ID == foundReq.REQUIREMENT_ID ) {
+						requirementsNotMet.Remove( notMet );
 						break;
 					}
 				
@@ -225,10 +225,10 @@ namespace Cyroza.Middleware
 			}
 		}
 		public ClassSyllabus( CLASS currClass ) {
-			string[] day_crit = new string[] { "SYLLABUS_ID" };
-			string[] day_att = new string[] { currClass.SYLLABUS_REF };
+			string[] syll_crit = new string[] { "SYLLABUS_ID" };
+			string[] syll_att = new string[] { currClass.SYLLABUS_REF };
 
-			generalInfo = (SYLLABUS)Utility.searchForUnique( "SYLLABUS", day_crit, day_att, true );
+			generalInfo = (SYLLABUS)Utility.searchForUnique( "SYLLABUS", syll_crit, syll_att, true );
 
 			string[] course_crit = new string[] { "COURSE_ID" };
 			string[] course_att = new string[] { generalInfo.COURSE_ID };

@@ -120,16 +120,16 @@ namespace Cyroza.Middleware {
                     ArrayList children = getDirectChildren(curr);
 
                     // if nobody has completed the child
-                    bool nobodyCompleted = false;
+                    bool somebodyCompleted = false;
                     foreach (StudentInClass stu in students) {
                         StudentInClass.StudentRow row = stu.getStudentRow();
                         if (reqPassed(curr, row.homework, true)) {
-                            nobodyCompleted = true;
+                            somebodyCompleted = true;
                             break;
                         }
                     }
 
-                    if (!nobodyCompleted) {
+                    if (!somebodyCompleted) {
                         // no one has completed the meta-requirement
                         // add in all the children
                         // (recursive to handle multiple meta-reqs)
@@ -272,15 +272,15 @@ namespace Cyroza.Middleware {
         /// was given (helper function for reqPrintable).</param>
         /// <returns></returns>
         private static bool reqPassed(REQUIREMENTS req, string reqString, bool ignoreNonAutoComplete) {
-            Match tempchecker = Regex.Match(reqString, " ?[0-9a-zA-Z]+");
+            Match match = Regex.Match(reqString, " ?[0-9a-zA-Z]+");
             ArrayList doneList = new ArrayList();
-            while (tempchecker.Success) {
-                string trimmedMatch = tempchecker.ToString().Trim();
+            while (match.Success) {
+                string trimmedMatch = match.ToString().Trim();
                 REQUIREMENTS item = getRequirementFromFullyQualName(
                     trimmedMatch, (BADGES)Utility.searchForUnique("BADGES",
                     new String[] { "BADGE_ID" }, new string[] { req.BADGE_REF }, true));
                 if (item != null) doneList.Add(item);
-                tempchecker = tempchecker.NextMatch();
+                match = match.NextMatch();
             }
 
             return reqPassed(req, doneList, ignoreNonAutoComplete);
@@ -314,14 +314,14 @@ namespace Cyroza.Middleware {
 
             // if there are children, check from there.
             else {
-                int numRetreived = 0;
+                int numPassed = 0;
                 foreach (REQUIREMENTS child in getDirectChildren(req)) {
-                    if (reqPassed(child, alreadyDone, ignoreNonAutoComplete)) numRetreived++;
+                    if (reqPassed(child, alreadyDone, ignoreNonAutoComplete)) numPassed++;
                 }
 
-                // if numretreived satisfies threshhold, then fine if it's auto_complete ||
+                // if numPassed satisfies threshhold, then fine if it's auto_complete ||
                 // we're ignoring non auto-complete && else if the check is there
-                bool retVal = numRetreived >= req.CHILD_THRESHHOLD;
+                bool retVal = numPassed >= req.CHILD_THRESHHOLD;
 
                 // don't care about non-auto-complete checking...
                 if (retVal && req.AUTO_COMPLETE_VIA_CHILDREN.Equals(Utility.serializeBoolean(false)) && !ignoreNonAutoComplete)
@@ -356,10 +356,10 @@ namespace Cyroza.Middleware {
                 // see if has done the requirement
                 string[] fnames = { "STC_REF", "REQUIREMENT_REF" };
                 string[] fvals = { stcID, req.REQUIREMENT_ID };
-                STUDENT_WORK stu_wkH = (STUDENT_WORK)Utility.searchForUnique("STUDENT_WORK", fnames, fvals, true);
+                STUDENT_WORK doneWork = (STUDENT_WORK)Utility.searchForUnique("STUDENT_WORK", fnames, fvals, true);
 
                 // if so, add to the already done list
-                if (stu_wkH != null) currHomework_i.Add(getFullyQualifiedName(req), stu_wkH);
+                if (doneWork != null) currHomework_i.Add(getFullyQualifiedName(req), doneWork);
             }
         }
 
@@ -370,21 +370,21 @@ namespace Cyroza.Middleware {
 
             // build our retVal -- something we want to set into STUDENT_CLASS
             fullStr = fullStr.Trim();
-            Match tempchecker = Regex.Match(fullStr, " ?[0-9a-zA-Z]+");
-            while (tempchecker.Success) {
-                string trimmedMatch = tempchecker.ToString().Trim();
+            Match match = Regex.Match(fullStr, " ?[0-9a-zA-Z]+");
+            while (match.Success) {
+                string trimmedMatch = match.ToString().Trim();
                 REQUIREMENTS req = getRequirementFromFullyQualName(
                     trimmedMatch.Trim(),
                     forBadge);
                 if (req == null) {
-                    tempchecker = tempchecker.NextMatch();
+                    match = match.NextMatch();
                     continue;
                 }
                 STUDENT_WORK newWork = generateSTUDENT_WORK();
                 newWork.REQUIREMENT_REF = req.REQUIREMENT_ID;
                 newWork.STC_REF = stcRef;
                 retVal[trimmedMatch] = newWork;
-                tempchecker = tempchecker.NextMatch();
+                match = match.NextMatch();
             }
 
             // go through keys, updating student's persisted homework

@@ -121,8 +121,7 @@ namespace Cyroza.Middleware
 
         public static IList getEveryStudent()
         {
-            IList output = Utility.DefaultBroker.RetrieveList(typeof(STUDENTS_INFO));
-            return output;
+            return Utility.DefaultBroker.RetrieveList(typeof(STUDENTS_INFO));
         }
 
         public static ArrayList getAllCourses(string student_id)

@@ -115,9 +115,8 @@ namespace Cyroza.Middleware
 
 public STUDENT_WORK DoneHomework(string req_ref) {
             string[] attributes = new string[] { "REQUIREMENT_REF", "STC_REF" };
-            string[] search_a = new string[] { req_ref, this.studTakeClass.STC_ID };
-            STUDENT_WORK sw = (STUDENT_WORK)Utility.searchForUnique("STUDENT_WORK", attributes, search_a, false);
-            return sw;
+            string[] vals = new string[] { req_ref, this.studTakeClass.STC_ID };
+            return (STUDENT_WORK)Utility.searchForUnique("STUDENT_WORK", attributes, vals, false);
         }
 
         public struct StudentRow
