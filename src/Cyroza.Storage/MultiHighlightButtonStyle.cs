@@ -88,16 +88,14 @@ namespace Cyroza.Storage
             DataGrid dg = DataGridTableStyle.DataGrid;
 
             // Get the cell the user clicked. 
-            DataGrid.HitTestInfo hit; 
-            hit = dg.HitTest(new Point(e.X, e.Y));
+            DataGrid.HitTestInfo hit = dg.HitTest(new Point(e.X, e.Y));
 
             // Determine if the click was on the custom column. 
             bool isButtonColumn = (hit.Column == _columnNum) && (hit.Row > -1);        
             if (!isButtonColumn) return;
           
             // Get the clicked cell bounds. 
-            Rectangle bounds = new Rectangle(0, 0, 0, 0); 
-            bounds = dg.GetCellBounds(hit.Row, hit.Column);
+            Rectangle bounds = dg.GetCellBounds(hit.Row, hit.Column);
 
             if (isButtonColumn) { 
                 // Draw the pressed button. 
@@ -117,8 +115,7 @@ namespace Cyroza.Storage
         public void HandleMouseUp(object sender, MouseEventArgs e) { 
             // Get the owner DataGrid and the HitTestInfo. 
             DataGrid dg = DataGridTableStyle.DataGrid;
-            DataGrid.HitTestInfo hit; 
-            hit = dg.HitTest(new Point(e.X,e.Y)); 
+            DataGrid.HitTestInfo hit = dg.HitTest(new Point(e.X,e.Y)); 
             Graphics g = Graphics.FromHwnd(dg.Handle);
 
             // Determine if the click was on the custom column. 
@@ -130,8 +127,7 @@ namespace Cyroza.Storage
             }
 
             // Get the clicked cell bounds. 
-            Rectangle bounds = new Rectangle(0,0,0,0); 
-            bounds = dg.GetCellBounds(hit.Row, hit.Column);
+            Rectangle bounds = dg.GetCellBounds(hit.Row, hit.Column);
 
             // Draw the pressed button. 
             drawButton(bounds, g, myButtonUp); 

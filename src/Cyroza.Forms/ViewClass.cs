@@ -401,73 +401,73 @@ namespace Cyroza.Forms {
 				editableData.Add(new StudentInClass(s, currClass).getStudentRow());
 			}
 			dgClass.DataSource = editableData;
-			DataGridTableStyle ts1 = new DataGridTableStyle();
-			ts1.MappingName = typeof(ArrayList).Name;
+			DataGridTableStyle tableStyle = new DataGridTableStyle();
+			tableStyle.MappingName = typeof(ArrayList).Name;
 
 			int COLUMN_WIDTH = 150;
 
-			MultiHighlightStyle cs1 = new MultiHighlightStyle();
-			cs1.MappingName = "rosterPosition";
-			cs1.HeaderText = "ID";
-			cs1.Format = "D";
-			cs1.Width = COLUMN_WIDTH;
-			ts1.GridColumnStyles.Add(cs1);
+			MultiHighlightStyle column = new MultiHighlightStyle();
+			column.MappingName = "rosterPosition";
+			column.HeaderText = "ID";
+			column.Format = "D";
+			column.Width = COLUMN_WIDTH;
+			tableStyle.GridColumnStyles.Add(column);
 
-			cs1 = new MultiHighlightStyle();
-			cs1.MappingName = "name";
-			cs1.HeaderText = "Name";
-			cs1.Width = COLUMN_WIDTH;
-			ts1.GridColumnStyles.Add(cs1);
+			column = new MultiHighlightStyle();
+			column.MappingName = "name";
+			column.HeaderText = "Name";
+			column.Width = COLUMN_WIDTH;
+			tableStyle.GridColumnStyles.Add(column);
 
-			cs1 = new MultiHighlightStyle();
-			cs1.MappingName = "site";
-			cs1.HeaderText = "Site";
-			cs1.Width = COLUMN_WIDTH;
-			ts1.GridColumnStyles.Add(cs1);
+			column = new MultiHighlightStyle();
+			column.MappingName = "site";
+			column.HeaderText = "Site";
+			column.Width = COLUMN_WIDTH;
+			tableStyle.GridColumnStyles.Add(column);
 
-			cs1 = new MultiHighlightStyle();
-			cs1.MappingName = "days";
-			cs1.HeaderText = "Days";
-			cs1.Width = COLUMN_WIDTH;
-			ts1.GridColumnStyles.Add(cs1);
+			column = new MultiHighlightStyle();
+			column.MappingName = "days";
+			column.HeaderText = "Days";
+			column.Width = COLUMN_WIDTH;
+			tableStyle.GridColumnStyles.Add(column);
 
-			cs1 = new MultiHighlightStyle();
-			cs1.MappingName = "homework";
-			cs1.HeaderText = "Homework";
-			cs1.Width = COLUMN_WIDTH;
-			ts1.GridColumnStyles.Add(cs1);
+			column = new MultiHighlightStyle();
+			column.MappingName = "homework";
+			column.HeaderText = "Homework";
+			column.Width = COLUMN_WIDTH;
+			tableStyle.GridColumnStyles.Add(column);
 
-			MultiHighlightButtonStyle bcs1 = new MultiHighlightButtonStyle(
-				ts1.GridColumnStyles.Count);
-			bcs1.MappingName = "dummy";
-			bcs1.HeaderText = "Add HW";
-			bcs1.Width = bcs1.ImageWidth;
-			ts1.GridColumnStyles.Add(bcs1);
+			MultiHighlightButtonStyle buttonColumn = new MultiHighlightButtonStyle(
+				tableStyle.GridColumnStyles.Count);
+			buttonColumn.MappingName = "dummy";
+			buttonColumn.HeaderText = "Add HW";
+			buttonColumn.Width = buttonColumn.ImageWidth;
+			tableStyle.GridColumnStyles.Add(buttonColumn);
 
 			if (dgButtonColEventDown != null)
 				dgClass.MouseDown -= dgButtonColEventDown;
 			dgButtonColEventDown = new System.Windows.Forms.MouseEventHandler(
-				bcs1.HandleMouseDown);
+				buttonColumn.HandleMouseDown);
 			dgClass.MouseDown += dgButtonColEventDown;
 			if (dgButtonColEventUp != null)
 				dgClass.MouseUp -= dgButtonColEventUp;
 			dgButtonColEventUp = new System.Windows.Forms.MouseEventHandler(
-				bcs1.HandleMouseUp);
+				buttonColumn.HandleMouseUp);
 			dgClass.MouseUp += dgButtonColEventUp;
 
-			bcs1.CellButtonClicked += 
+			buttonColumn.CellButtonClicked += 
 				new DataGridCellButtonClickEventHandler(HandleCellButtonClick);
 
-			cs1 = new MultiHighlightStyle();
-			cs1.MappingName = "workremaining";
-			cs1.HeaderText = "Work Remaining";
-			cs1.Width = 2 * COLUMN_WIDTH;
-			cs1.setEditable(false);
-			ts1.GridColumnStyles.Add(cs1);
+			column = new MultiHighlightStyle();
+			column.MappingName = "workremaining";
+			column.HeaderText = "Work Remaining";
+			column.Width = 2 * COLUMN_WIDTH;
+			column.setEditable(false);
+			tableStyle.GridColumnStyles.Add(column);
 
 
 			dgClass.TableStyles.Clear();
-			dgClass.TableStyles.Add(ts1);
+			dgClass.TableStyles.Add(tableStyle);
 		}
 
 		private void HandleCellButtonClick(object sender, DataGridCellButtonClickEventArgs e) {
@@ -543,8 +543,7 @@ namespace Cyroza.Forms {
 		}
 
 		private void reReadDataGrid() {
-			System.Windows.Forms.BindingManagerBase bm = dgClass.BindingContext[editableData];
-			CurrencyManager cm = (CurrencyManager)bm;
+			CurrencyManager cm = (CurrencyManager)dgClass.BindingContext[editableData];
 			if (cm != null) {
 				cm.Refresh();
 			}
@@ -560,7 +559,6 @@ namespace Cyroza.Forms {
 		private Classes currClass;
 
 		private System.Collections.ArrayList editableData;
-		private System.Windows.Forms.DataGridCell lastCell;
 		private System.Windows.Forms.MouseEventHandler dgButtonColEventDown;
 		private System.Windows.Forms.MouseEventHandler dgButtonColEventUp;
 		private System.Windows.Forms.Label lblInstructor;

@@ -253,7 +253,7 @@ namespace Cyroza.Forms
             // 
             // tmpLine
             // 
-            this.tmpLine.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)9.75), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.tmpLine.Font = new System.Drawing.Font("Trebuchet MS", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.tmpLine.Location = new System.Drawing.Point(8, 128);
             this.tmpLine.Name = "tmpLine";
             this.tmpLine.Size = new System.Drawing.Size(1016, 8);
@@ -264,7 +264,7 @@ namespace Cyroza.Forms
             // 
             // lblResults
             // 
-            this.lblResults.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblResults.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblResults.Location = new System.Drawing.Point(8, 144);
             this.lblResults.Name = "lblResults";
             this.lblResults.TabIndex = 7;
@@ -274,7 +274,7 @@ namespace Cyroza.Forms
             // 
             this.grpQuick.Controls.Add(this.rb_csThisWeek);
             this.grpQuick.Controls.Add(this.rb_csAll);
-            this.grpQuick.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)9.75), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.grpQuick.Font = new System.Drawing.Font("Trebuchet MS", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.grpQuick.Location = new System.Drawing.Point(880, 24);
             this.grpQuick.Name = "grpQuick";
             this.grpQuick.Size = new System.Drawing.Size(96, 88);
@@ -285,7 +285,7 @@ namespace Cyroza.Forms
             // rb_csThisWeek
             // 
             this.rb_csThisWeek.BackColor = System.Drawing.Color.Transparent;
-            this.rb_csThisWeek.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)9.75), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.rb_csThisWeek.Font = new System.Drawing.Font("Trebuchet MS", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.rb_csThisWeek.Location = new System.Drawing.Point(8, 32);
             this.rb_csThisWeek.Name = "rb_csThisWeek";
             this.rb_csThisWeek.Size = new System.Drawing.Size(88, 24);
@@ -296,7 +296,7 @@ namespace Cyroza.Forms
             // rb_csAll
             // 
             this.rb_csAll.BackColor = System.Drawing.Color.Transparent;
-            this.rb_csAll.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)9.75), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.rb_csAll.Font = new System.Drawing.Font("Trebuchet MS", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.rb_csAll.Location = new System.Drawing.Point(8, 56);
             this.rb_csAll.Name = "rb_csAll";
             this.rb_csAll.Size = new System.Drawing.Size(88, 24);
@@ -380,7 +380,7 @@ namespace Cyroza.Forms
             // 
             // btnPrint
             // 
-            this.btnPrint.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.btnPrint.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.btnPrint.Location = new System.Drawing.Point(592, 240);
             this.btnPrint.Name = "btnPrint";
             this.btnPrint.Size = new System.Drawing.Size(104, 40);
@@ -390,7 +390,7 @@ namespace Cyroza.Forms
             // 
             // btnOpen
             // 
-            this.btnOpen.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.btnOpen.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.btnOpen.Location = new System.Drawing.Point(592, 192);
             this.btnOpen.Name = "btnOpen";
             this.btnOpen.Size = new System.Drawing.Size(104, 40);
@@ -399,7 +399,7 @@ namespace Cyroza.Forms
             // 
             // btnAddNew
             // 
-            this.btnAddNew.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.btnAddNew.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.btnAddNew.Location = new System.Drawing.Point(592, 288);
             this.btnAddNew.Name = "btnAddNew";
             this.btnAddNew.Size = new System.Drawing.Size(104, 40);
@@ -409,7 +409,7 @@ namespace Cyroza.Forms
             // 
             // cbNewCourse
             // 
-            this.cbNewCourse.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.cbNewCourse.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.cbNewCourse.Location = new System.Drawing.Point(80, 48);
             this.cbNewCourse.Name = "cbNewCourse";
             this.cbNewCourse.Size = new System.Drawing.Size(176, 30);
@@ -431,7 +431,7 @@ namespace Cyroza.Forms
             this.gbNewClass.Controls.Add(this.btnCancelAddNew);
             this.gbNewClass.Controls.Add(this.btnAddNewClass);
             this.gbNewClass.Controls.Add(this.tbNewYear);
-            this.gbNewClass.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)9.75), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.gbNewClass.Font = new System.Drawing.Font("Trebuchet MS", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.gbNewClass.Location = new System.Drawing.Point(728, 144);
             this.gbNewClass.Name = "gbNewClass";
             this.gbNewClass.Size = new System.Drawing.Size(264, 280);
@@ -442,7 +442,7 @@ namespace Cyroza.Forms
             // 
             // tbNewWeek
             // 
-            this.tbNewWeek.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.tbNewWeek.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.tbNewWeek.Location = new System.Drawing.Point(80, 112);
             this.tbNewWeek.Name = "tbNewWeek";
             this.tbNewWeek.Size = new System.Drawing.Size(176, 26);
@@ -451,7 +451,7 @@ namespace Cyroza.Forms
             // 
             // cbNewTimeslot
             // 
-            this.cbNewTimeslot.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.cbNewTimeslot.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.cbNewTimeslot.Location = new System.Drawing.Point(80, 80);
             this.cbNewTimeslot.Name = "cbNewTimeslot";
             this.cbNewTimeslot.Size = new System.Drawing.Size(176, 30);
@@ -459,7 +459,7 @@ namespace Cyroza.Forms
             // 
             // lblAddNewTimeslot
             // 
-            this.lblAddNewTimeslot.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblAddNewTimeslot.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblAddNewTimeslot.Location = new System.Drawing.Point(8, 88);
             this.lblAddNewTimeslot.Name = "lblAddNewTimeslot";
             this.lblAddNewTimeslot.Size = new System.Drawing.Size(72, 23);
@@ -468,7 +468,7 @@ namespace Cyroza.Forms
             // 
             // lblAddNewWeek
             // 
-            this.lblAddNewWeek.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblAddNewWeek.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblAddNewWeek.Location = new System.Drawing.Point(8, 120);
             this.lblAddNewWeek.Name = "lblAddNewWeek";
             this.lblAddNewWeek.Size = new System.Drawing.Size(72, 23);
@@ -477,7 +477,7 @@ namespace Cyroza.Forms
             // 
             // lblAddNewYear
             // 
-            this.lblAddNewYear.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblAddNewYear.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblAddNewYear.Location = new System.Drawing.Point(8, 152);
             this.lblAddNewYear.Name = "lblAddNewYear";
             this.lblAddNewYear.Size = new System.Drawing.Size(72, 23);
@@ -486,7 +486,7 @@ namespace Cyroza.Forms
             // 
             // lblAddTeacherName
             // 
-            this.lblAddTeacherName.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblAddTeacherName.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblAddTeacherName.Location = new System.Drawing.Point(80, 24);
             this.lblAddTeacherName.Name = "lblAddTeacherName";
             this.lblAddTeacherName.Size = new System.Drawing.Size(176, 23);
@@ -494,7 +494,7 @@ namespace Cyroza.Forms
             // 
             // lblAddNewTeacher
             // 
-            this.lblAddNewTeacher.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblAddNewTeacher.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblAddNewTeacher.Location = new System.Drawing.Point(8, 24);
             this.lblAddNewTeacher.Name = "lblAddNewTeacher";
             this.lblAddNewTeacher.Size = new System.Drawing.Size(72, 23);
@@ -503,7 +503,7 @@ namespace Cyroza.Forms
             // 
             // lblAddNewCourse
             // 
-            this.lblAddNewCourse.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblAddNewCourse.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblAddNewCourse.Location = new System.Drawing.Point(8, 56);
             this.lblAddNewCourse.Name = "lblAddNewCourse";
             this.lblAddNewCourse.Size = new System.Drawing.Size(64, 23);
@@ -530,7 +530,7 @@ namespace Cyroza.Forms
             // 
             // tbNewYear
             // 
-            this.tbNewYear.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.tbNewYear.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.tbNewYear.Location = new System.Drawing.Point(80, 144);
             this.tbNewYear.Name = "tbNewYear";
             this.tbNewYear.Size = new System.Drawing.Size(176, 26);
@@ -583,7 +583,7 @@ namespace Cyroza.Forms
             this.gbEditSyllabus.Controls.Add(this.lblDay2);
             this.gbEditSyllabus.Controls.Add(this.lblDay1);
             this.gbEditSyllabus.Controls.Add(this.remBdBtn1);
-            this.gbEditSyllabus.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)9.75), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.gbEditSyllabus.Font = new System.Drawing.Font("Trebuchet MS", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.gbEditSyllabus.Location = new System.Drawing.Point(728, 416);
             this.gbEditSyllabus.Name = "gbEditSyllabus";
             this.gbEditSyllabus.Size = new System.Drawing.Size(264, 208);
@@ -595,7 +595,7 @@ namespace Cyroza.Forms
             // remBdBtn4
             // 
             this.remBdBtn4.BackColor = System.Drawing.Color.BurlyWood;
-            this.remBdBtn4.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)11.25), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.remBdBtn4.Font = new System.Drawing.Font("Trebuchet MS", 11.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.remBdBtn4.Image = ((System.Drawing.Image)(resources.GetObject("remBdBtn4.Image")));
             this.remBdBtn4.Location = new System.Drawing.Point(224, 128);
             this.remBdBtn4.Name = "remBdBtn4";
@@ -607,7 +607,7 @@ namespace Cyroza.Forms
             // remBdBtn3
             // 
             this.remBdBtn3.BackColor = System.Drawing.Color.BurlyWood;
-            this.remBdBtn3.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)11.25), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.remBdBtn3.Font = new System.Drawing.Font("Trebuchet MS", 11.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.remBdBtn3.Image = ((System.Drawing.Image)(resources.GetObject("remBdBtn3.Image")));
             this.remBdBtn3.Location = new System.Drawing.Point(224, 96);
             this.remBdBtn3.Name = "remBdBtn3";
@@ -619,7 +619,7 @@ namespace Cyroza.Forms
             // remBdBtn2
             // 
             this.remBdBtn2.BackColor = System.Drawing.Color.BurlyWood;
-            this.remBdBtn2.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)11.25), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.remBdBtn2.Font = new System.Drawing.Font("Trebuchet MS", 11.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.remBdBtn2.Image = ((System.Drawing.Image)(resources.GetObject("remBdBtn2.Image")));
             this.remBdBtn2.Location = new System.Drawing.Point(224, 64);
             this.remBdBtn2.Name = "remBdBtn2";
@@ -639,7 +639,7 @@ namespace Cyroza.Forms
             // 
             // tbDay4
             // 
-            this.tbDay4.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.tbDay4.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.tbDay4.Location = new System.Drawing.Point(80, 124);
             this.tbDay4.Name = "tbDay4";
             this.tbDay4.Size = new System.Drawing.Size(144, 26);
@@ -648,7 +648,7 @@ namespace Cyroza.Forms
             // 
             // tbDay3
             // 
-            this.tbDay3.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.tbDay3.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.tbDay3.Location = new System.Drawing.Point(80, 92);
             this.tbDay3.Name = "tbDay3";
             this.tbDay3.Size = new System.Drawing.Size(144, 26);
@@ -657,7 +657,7 @@ namespace Cyroza.Forms
             // 
             // tbDay2
             // 
-            this.tbDay2.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.tbDay2.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.tbDay2.Location = new System.Drawing.Point(80, 60);
             this.tbDay2.Name = "tbDay2";
             this.tbDay2.Size = new System.Drawing.Size(144, 26);
@@ -666,7 +666,7 @@ namespace Cyroza.Forms
             // 
             // tbDay1
             // 
-            this.tbDay1.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.tbDay1.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.tbDay1.Location = new System.Drawing.Point(80, 28);
             this.tbDay1.Name = "tbDay1";
             this.tbDay1.Size = new System.Drawing.Size(144, 26);
@@ -675,7 +675,7 @@ namespace Cyroza.Forms
             // 
             // lblDay4
             // 
-            this.lblDay4.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblDay4.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblDay4.Location = new System.Drawing.Point(16, 128);
             this.lblDay4.Name = "lblDay4";
             this.lblDay4.Size = new System.Drawing.Size(52, 23);
@@ -684,7 +684,7 @@ namespace Cyroza.Forms
             // 
             // lblDay3
             // 
-            this.lblDay3.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblDay3.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblDay3.Location = new System.Drawing.Point(16, 96);
             this.lblDay3.Name = "lblDay3";
             this.lblDay3.Size = new System.Drawing.Size(52, 23);
@@ -693,7 +693,7 @@ namespace Cyroza.Forms
             // 
             // lblDay2
             // 
-            this.lblDay2.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblDay2.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblDay2.Location = new System.Drawing.Point(16, 64);
             this.lblDay2.Name = "lblDay2";
             this.lblDay2.Size = new System.Drawing.Size(52, 23);
@@ -702,7 +702,7 @@ namespace Cyroza.Forms
             // 
             // lblDay1
             // 
-            this.lblDay1.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblDay1.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblDay1.Location = new System.Drawing.Point(16, 32);
             this.lblDay1.Name = "lblDay1";
             this.lblDay1.Size = new System.Drawing.Size(52, 23);
@@ -712,7 +712,7 @@ namespace Cyroza.Forms
             // remBdBtn1
             // 
             this.remBdBtn1.BackColor = System.Drawing.Color.BurlyWood;
-            this.remBdBtn1.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)11.25), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.remBdBtn1.Font = new System.Drawing.Font("Trebuchet MS", 11.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.remBdBtn1.Image = ((System.Drawing.Image)(resources.GetObject("remBdBtn1.Image")));
             this.remBdBtn1.Location = new System.Drawing.Point(224, 28);
             this.remBdBtn1.Name = "remBdBtn1";
@@ -723,7 +723,7 @@ namespace Cyroza.Forms
             // 
             // btnEditSyllabus
             // 
-            this.btnEditSyllabus.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.btnEditSyllabus.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.btnEditSyllabus.Location = new System.Drawing.Point(592, 336);
             this.btnEditSyllabus.Name = "btnEditSyllabus";
             this.btnEditSyllabus.Size = new System.Drawing.Size(104, 40);
@@ -734,7 +734,7 @@ namespace Cyroza.Forms
             // remBPS
             // 
             this.remBPS.BackColor = System.Drawing.Color.BurlyWood;
-            this.remBPS.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)11.25), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.remBPS.Font = new System.Drawing.Font("Trebuchet MS", 11.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.remBPS.Location = new System.Drawing.Point(16, 8);
             this.remBPS.Name = "remBPS";
             this.remBPS.Size = new System.Drawing.Size(848, 120);
@@ -744,7 +744,7 @@ namespace Cyroza.Forms
             // 
             // lbNewStartDay
             // 
-            this.lbNewStartDay.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lbNewStartDay.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lbNewStartDay.Location = new System.Drawing.Point(8, 184);
             this.lbNewStartDay.Name = "lbNewStartDay";
             this.lbNewStartDay.Size = new System.Drawing.Size(72, 23);
@@ -753,7 +753,7 @@ namespace Cyroza.Forms
             // 
             // cbNewStartDay
             // 
-            this.cbNewStartDay.Font = new System.Drawing.Font("Trebuchet MS", (float)((float)12), System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.cbNewStartDay.Font = new System.Drawing.Font("Trebuchet MS", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.cbNewStartDay.Items.AddRange(new object[] {
                                                                "Monday",
                                                                "Tuesday"});
@@ -806,11 +806,11 @@ namespace Cyroza.Forms
             {
                 ignoreAutoSearch=true;
 
-                bPressSearch.checkRow(0);
-                bPressSearch.checkRow(4);
-                bPressSearch.checkOneItem(1, currUser.generalInfo.N_GIVEN);
-                bPressSearch.checkOneItem(2, Utility.currentYear.ToString());
-                bPressSearch.checkOneItem(3, Utility.currentWeek.ToString());
+                bPressSearch.checkRow((int)catIDs.COURSE);
+                bPressSearch.checkRow((int)catIDs.TIMESLOT);
+                bPressSearch.checkOneItem((int)catIDs.TEACHER, currUser.generalInfo.N_GIVEN);
+                bPressSearch.checkOneItem((int)catIDs.YEAR, Utility.currentYear.ToString());
+                bPressSearch.checkOneItem((int)catIDs.WEEK, Utility.currentWeek.ToString());
                 rb_csThisWeek.Checked=true;
 
                 ignoreAutoSearch=false;
@@ -819,11 +819,11 @@ namespace Cyroza.Forms
             {
                 ignoreAutoSearch=true;
 
-                bPressSearch.checkRow(0);
-                bPressSearch.checkRow(4);
-                bPressSearch.checkRow(2);
-                bPressSearch.checkRow(3);
-                bPressSearch.checkOneItem(1, currUser.generalInfo.N_GIVEN);
+                bPressSearch.checkRow((int)catIDs.COURSE);
+                bPressSearch.checkRow((int)catIDs.TIMESLOT);
+                bPressSearch.checkRow((int)catIDs.YEAR);
+                bPressSearch.checkRow((int)catIDs.WEEK);
+                bPressSearch.checkOneItem((int)catIDs.TEACHER, currUser.generalInfo.N_GIVEN);
                 rb_csAll.Checked=true;
 
                 ignoreAutoSearch=false;
@@ -854,7 +854,7 @@ namespace Cyroza.Forms
 				String counselorName = "";
 				if(classInfo.counselor != null) counselorName = classInfo.counselor.generalInfo.N_GIVEN;
 
-                string [] tmp = {classInfo.aggrName, 
+                string [] columns = {classInfo.aggrName, 
                                     classInfo.courseInfo.NAME, 
                                     classInfo.instructor.generalInfo.N_GIVEN,
 									counselorName,
@@ -862,7 +862,7 @@ namespace Cyroza.Forms
                                     "" + classInfo.generalInfo.C_WEEK,
                                     classInfo.generalInfo.TIMESLOT,
                                     classInfo.generalInfo.CLASS_ID};
-                ListViewItem tmpLvi = new ListViewItem(tmp, 0);
+                ListViewItem tmpLvi = new ListViewItem(columns, 0);
 
                 if(currUser.hasEditAccess(classInfo))
                     tmpLvi.ForeColor = Color.Black;
@@ -1196,8 +1196,8 @@ namespace Cyroza.Forms
             base.ShowControl(currUser);
 
             cbNewTimeslot.Items.Clear();
-            string[] tmpArray1={}, tmpArray2={};
-            IList timeslotsList = Utility.searchForMultiple("LIST_TIMESLOTS", tmpArray1, tmpArray2, true);
+            string[] noFields={}, noVals={};
+            IList timeslotsList = Utility.searchForMultiple("LIST_TIMESLOTS", noFields, noVals, true);
             foreach(LIST_TIMESLOTS currTS in timeslotsList)
                 cbNewTimeslot.Items.Add(currTS.NAME); 
         }

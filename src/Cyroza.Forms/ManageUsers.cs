@@ -14,7 +14,7 @@ namespace Cyroza.Forms
 		private System.Windows.Forms.Panel panel1;
 		private System.Windows.Forms.Button addUser;
 		
-		private MainMenu.DB_STATUS lastIndex;
+		private MainMenu.DB_STATUS lastStatus;
 		private string lastMessage;
 
 		private ArrayList allUsers;
@@ -108,18 +108,18 @@ namespace Cyroza.Forms
 
 		public override void ClearContents()
 		{
-			lastIndex = MainMenu.DB_STATUS.INDEX_DB_UNSURE;
+			lastStatus = MainMenu.DB_STATUS.INDEX_DB_UNSURE;
 			lastMessage = Utility.dbUncertain;
 		}
 
 		private void checkAndUpdateDB()
 		{
-			updateDBStat(lastIndex, lastMessage);
+			updateDBStat(lastStatus, lastMessage);
 		}
 
 		private void invalidateDB()
 		{
-			lastIndex = MainMenu.DB_STATUS.INDEX_DB_CHANGED;
+			lastStatus = MainMenu.DB_STATUS.INDEX_DB_CHANGED;
 			lastMessage = Utility.dbChanged;
 
 			checkAndUpdateDB();
@@ -127,7 +127,7 @@ namespace Cyroza.Forms
 
 		private void validateDB()
 		{
-			lastIndex = MainMenu.DB_STATUS.INDEX_DB_OKAY;
+			lastStatus = MainMenu.DB_STATUS.INDEX_DB_OKAY;
 			lastMessage = Utility.dbOkay;
 			
 			checkAndUpdateDB();
@@ -561,15 +561,15 @@ namespace Cyroza.Forms
 				"New Password");
 			if (loginPW.ReturnCode == System.Windows.Forms.DialogResult.OK)
 			{
-				string lp1 = loginPW.Text;
+				string newPassword = loginPW.Text;
 				Taltadex.InputBoxResult loginPW2 = Taltadex.InputBox.Show("Please type in the new password again.", "New Password Confirmation");
 				if (loginPW2.ReturnCode == System.Windows.Forms.DialogResult.OK)
 				{
-					string lp2 = loginPW2.Text;
-					if (lp1 == lp2)
+					string passwordAgain = loginPW2.Text;
+					if (newPassword == passwordAgain)
 					{
 						currentLoginPWs[index] = Utility.hashPass(((Staffman)allUsers[index]).generalInfo.STAFFMAN, 
-							((Staffman)allUsers[index]).generalInfo.N_USERNAME, lp1);
+							((Staffman)allUsers[index]).generalInfo.N_USERNAME, newPassword);
 						System.Windows.Forms.MessageBox.Show("Password Changed.");
 						invalidateDB();
 					}

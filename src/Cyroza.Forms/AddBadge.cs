@@ -9,7 +9,6 @@ namespace Cyroza.Forms
 	using Cyroza.Middleware;
 	using Database;
 	using Gentle.Framework;
-	using Cyroza.Middleware;
 
 	public class AddBadge : CyroZaControl
 	{

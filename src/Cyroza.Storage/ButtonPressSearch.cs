@@ -47,7 +47,7 @@ namespace Cyroza.Storage {
 
                 foreach (string btnText in btnTextList) {
                     SearcherCheckBox btn = new SearcherCheckBox(btnText, btnNextX, rowID, g);
-                    btn.Click += new EventHandler(aBtnClick.Invoke);
+                    btn.Click += aBtnClick;
                     buttonsByText.Add(btnText, btn);
                     buttonsPanel.Controls.Add(btn);
                     btnNextX += btn.Width;
@@ -59,7 +59,7 @@ namespace Cyroza.Storage {
                 rowText.Font = Utility.fontLabelText;
                 rowText.Location = new Point(0, btnY);
 
-                // btnPanel is 720 high by 23
+                // btnPanel is 720 wide by 23 high
                 buttonsPanel.Size = new Size(720, 23);
                 buttonsPanel.Location = new Point(104, btnY);
             }
@@ -84,11 +84,11 @@ namespace Cyroza.Storage {
             // and set up rows dynamically...that'd be cool for flexibility
             // instead we've defined enum in ClassSerarcher class (catIDs).
             // at least one enum entry must be defined alongside each call to addRow
-            addRow(0, "Course:", Utility.getSearchCourses(), new ClassesByTopicRetriever(Classes.searchForCourse));
-            addRow(1, "Teacher:", Utility.getSearchTeachers(), new ClassesByTopicRetriever(Classes.searchForTeacher));
-            addRow(2, "Year:", Utility.getSearchYears(), new ClassesByTopicRetriever(Classes.searchForYear));
-            addRow(3, "Week:", Utility.getSearchWeeks(), new ClassesByTopicRetriever(Classes.searchForWeek));
-            addRow(4, "Timeslot:", Utility.getSearchTimeslots(), new ClassesByTopicRetriever(Classes.searchForTimeslot));
+            addRow((int)ClassSearcher.catIDs.COURSE, "Course:", Utility.getSearchCourses(), new ClassesByTopicRetriever(Classes.searchForCourse));
+            addRow((int)ClassSearcher.catIDs.TEACHER, "Teacher:", Utility.getSearchTeachers(), new ClassesByTopicRetriever(Classes.searchForTeacher));
+            addRow((int)ClassSearcher.catIDs.YEAR, "Year:", Utility.getSearchYears(), new ClassesByTopicRetriever(Classes.searchForYear));
+            addRow((int)ClassSearcher.catIDs.WEEK, "Week:", Utility.getSearchWeeks(), new ClassesByTopicRetriever(Classes.searchForWeek));
+            addRow((int)ClassSearcher.catIDs.TIMESLOT, "Timeslot:", Utility.getSearchTimeslots(), new ClassesByTopicRetriever(Classes.searchForTimeslot));
         }
 
         /// <summary> 

@@ -526,10 +526,10 @@ namespace Cyroza.Forms
 
         private void openRecord(ArrayList selClasses, Classes currClass)
         {
-            ViewClass temp = (ViewClass) nonMenuControls[(int) NON_MENU_CONTROL_IDS.CLASS_RECORD_VIEW];
+            ViewClass viewClass = (ViewClass) nonMenuControls[(int) NON_MENU_CONTROL_IDS.CLASS_RECORD_VIEW];
 
-            showControl(temp);
-            temp.init(selClasses, currClass);
+            showControl(viewClass);
+            viewClass.init(selClasses, currClass);
         }
         #endregion
 
@@ -731,10 +731,10 @@ namespace Cyroza.Forms
 
             if (toCheck == null) return null;
 
-            string uguid = toCheck.LOGIN_PASSWORD;
-            string guidPass = Utility.hashPass(toCheck.STAFFMAN, toCheck.N_USERNAME, tbLoginUserpass.Text);
+            string storedHash = toCheck.LOGIN_PASSWORD;
+            string givenHash = Utility.hashPass(toCheck.STAFFMAN, toCheck.N_USERNAME, tbLoginUserpass.Text);
 
-            if (uguid.Equals(guidPass)) return new Staffman(toCheck);
+            if (storedHash.Equals(givenHash)) return new Staffman(toCheck);
 
             return null;
         }
