@@ -173,9 +173,9 @@ namespace Cyroza.Forms
 			else
 				frmBadgeSelectDialog.StartPosition = FormStartPosition.CenterScreen;
 			
-			Size temp = frmBadgeSelectDialog.Size;
-			temp.Height = temp.Height + promptLines*4;
-			frmBadgeSelectDialog.Size = temp;
+			Size dialogSize = frmBadgeSelectDialog.Size;
+			dialogSize.Height = dialogSize.Height + promptLines*4;
+			frmBadgeSelectDialog.Size = dialogSize;
 		}
 
 		#endregion Utility div		 

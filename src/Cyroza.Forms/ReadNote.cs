@@ -177,10 +177,10 @@ namespace Cyroza.Forms
 
 			
 			Cyroza.Middleware.Staffman staff = new Cyroza.Middleware.Staffman(note.SENDER_REF);
-			Cyroza.Middleware.Staffman rstaff = new Cyroza.Middleware.Staffman(note.RECIEVER_REF);
+			Cyroza.Middleware.Staffman receiver = new Cyroza.Middleware.Staffman(note.RECIEVER_REF);
 
 			lbl_from.Text = staff.generalInfo.N_GIVEN + " " + staff.generalInfo.N_FAMILY;
-			lbl_to.Text = rstaff.generalInfo.N_GIVEN + " " + rstaff.generalInfo.N_FAMILY;
+			lbl_to.Text = receiver.generalInfo.N_GIVEN + " " + receiver.generalInfo.N_FAMILY;
 			tb_message.Text = note.NOTE_TEXT;
 			
 			lb_attach.Items.Clear();
